@@ -1,0 +1,934 @@
+using System.Net;
+using System.Net.Http;
+using System.Reflection;
+using System.Diagnostics;
+using System.IO.Compression;
+using System.Drawing;
+using Microsoft.Data.Sqlite;
+
+namespace IxroRex
+{
+    public partial class Form1 : Form
+    {
+        private static long previousBytesReceivedSimulator;
+        private DateTime previousTimeSimulator;
+
+
+        private static long previousBytesReceivedLauncher;
+        private DateTime previousTimeLauncher;
+
+        private HttpResponseMessage responseLauncher;
+        private HttpResponseMessage responseSimulator;
+
+        Label titleText = null!;
+        Label descriptionText = null!;
+        Label versionDLProgress = null!;
+        Label versionDLSpeed = null!;
+        Label versionDLPorcentaje = null!;
+        Label labelSimuladorEstado = null!;
+        
+
+        ProgressBar versionProgreso = null!;       
+        ProgressBar launcherProgreso = null!;
+        Label launcherDLPorcentaje = null!;
+        Label launcherDLSpeed = null!;
+        Label launcherDLProgress = null!;
+
+       
+        Button btnUpdateSimulador = null!;
+        Label lblInternetChecked = null!;
+        Label lblSFMChecked = null!;
+        Label lblTelematicsChecked = null!;
+        
+
+        Label lblSimuladorNewVersion = null!;
+        Label lblSimuladorVersion = null!;
+        
+     
+        bool continueApplication = false;
+        bool simulatorInstallingVersion = false;
+
+        private Dictionary<string, string>? appSettings;
+
+        private string? simulator_new_version;
+
+
+        public void installSimulatorNewVersion()
+        {
+            try
+            {
+
+                string extractPath = "Simescar_NewVersion";
+
+                string nameFileReady = "newVersionReady.simulador";
+
+                string zipFilePath = File.ReadAllText(nameFileReady);
+                
+                Console.WriteLine("Descomprimiendo archivo de la nueva versión del simulador...");
+
+             
+				((Control)titleText).Text = Resources.TitleInstallingNewVersion;
+                ((Control)descriptionText).Text = Resources.DescriptionInstallingNewVersion;
+				((Control)labelSimuladorEstado).Text = Resources.SimulatorInstallingNewVersion;
+				((Control)btnUpdateSimulador).Enabled = false;
+                ((Control)btnUpdateSimulador).Text = Resources.textPleaseWait;
+
+                Task.Run(() =>
+                {
+
+
+                    simulatorInstallingVersion = true;
+                    continueApplication = true;
+
+                    try
+                    {
+                        
+                        using (ZipArchive archive = ZipFile.OpenRead(zipFilePath))
+                        {
+                         
+                            long totalSize = 0;
+                            foreach (var entry in archive.Entries)
+                            {
+                                totalSize += entry.Length;
+                            }
+
+                            long totalBytesExtracted = 0;
+                            string extractRoot = Path.GetFullPath(extractPath);
+                            if (!extractRoot.EndsWith(Path.DirectorySeparatorChar))
+                            {
+                                extractRoot += Path.DirectorySeparatorChar;
+                            }
+                            foreach (var entry in archive.Entries)
+                            {
+                                string outputPath = Path.GetFullPath(Path.Combine(extractRoot, entry.FullName));
+
+                                if (!outputPath.StartsWith(extractRoot, StringComparison.OrdinalIgnoreCase))
+                                {
+                                    throw new IOException("La entrada '" + entry.FullName + "' queda fuera del directorio de extracción.");
+                                }
+
+
+                                if (entry.Length == 0)
+                                {
+                                    Directory.CreateDirectory(outputPath);
+                                    continue;
+                                }
+
+
+                                Directory.CreateDirectory(Path.GetDirectoryName(outputPath));
+
+                                using (Stream entryStream = entry.Open())
+                                using (FileStream outputFileStream = File.Create(outputPath))
+                                {
+                                    byte[] buffer = new byte[4096];
+                                    int bytesRead;
+                                    while ((bytesRead = entryStream.Read(buffer, 0, buffer.Length)) > 0)
+                                    {
+                                        outputFileStream.Write(buffer, 0, bytesRead);
+                                        totalBytesExtracted += bytesRead;
+                                    }
+                                }
+
+                              
+                                int progressPercentage = (int)((totalBytesExtracted * 100) / totalSize);
+                                ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text =  progressPercentage + "%"));
+                                ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = progressPercentage));
+
+                        
+
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error en el proceso de descompresión: " + ex.Message)));
+                        continueApplication = false;
+                    }
+
+                    if(continueApplication)
+                    {
+
+
+                        // Actualización de la UI
+                        ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text = "100%"));
+                        ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = 100));
+                        ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Descompresión completa.")));
+
+
+
+                        //Creamos las rutas que vamos a usar en los métodos de traslado
+                        string sourceRoute = appSettings!["simulatorPath"] + "\\Application";
+                        string sourceRoute2 = extractPath + "\\Simescar\\Application";
+                        string destinRoute2 = sourceRoute2 + "\\Simescar_Data\\StreamingAssets\\TrainingManager";
+                        string originRoute = sourceRoute + "\\Simescar_Data\\StreamingAssets\\TrainingManager"; // Ruta de la carpeta que quieres copiar
+
+                        string sourcePath = appSettings!["simulatorPath"];
+                        string destinationPath = appSettings!["simulatorPath"] + "_OldVersion";
+
+                        string sourcePath2 = appSettings!["launcherPath"] + "\\Simescar_NewVersion\\Simescar";
+                        string destinationPath2 = appSettings!["simulatorPath"];
+
+
+
+
+                        try
+                        {
+							((Control)labelSimuladorEstado).Invoke(new Action(() => ((Control)labelSimuladorEstado).Text = Resources.textCopyConfigurationFiles));
+
+                            ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text = "0%"));
+                            ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = 0));
+
+                            //Borramos los Final Batch del directorio de la nueva versión
+                            string[] finalBatchFilesDelete = Directory.GetFiles(sourceRoute2, "FinalBatch*.bat");
+                            foreach (string finalBatchFile in finalBatchFilesDelete)
+                            {
+                                File.Delete(finalBatchFile);
+                            }
+
+                            ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text = "20%"));
+                            ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = 20));
+
+                            //Copiamos los Final Batch al directorio de la nueva versión
+                            string[] finalBatchFiles = Directory.GetFiles(sourceRoute, "FinalBatch*.bat");
+                            foreach (string finalBatchFile in finalBatchFiles)
+                            {
+                                string fileName = Path.GetFileName(finalBatchFile);
+                                string destinationFile = Path.Combine(sourceRoute2, fileName);
+                                File.Copy(finalBatchFile, destinationFile, true);
+                            }
+                         
+
+                        }
+                        catch (Exception ex)
+                        {
+                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de los FinalBatch: " + ex.Message)));
+                            continueApplication = false;
+                        }
+
+
+                        if (continueApplication)
+                        {
+                            try
+                            {
+                                //Copiamos los 3DOF al directorio de la nueva versión
+                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Copiando archivos de configuración de 3DOF")));
+                                string[] archivos3DOFCOnfig = Directory.GetFiles(sourceRoute, "JALTALOR3DOFConfig*.ini");
+                                foreach (string archivo3DOFCOnfigOrigen in archivos3DOFCOnfig)
+                                {
+                                    string fileName = Path.GetFileName(archivo3DOFCOnfigOrigen);
+                                    string destinationFile = Path.Combine(sourceRoute2, fileName);
+                                    File.Copy(archivo3DOFCOnfigOrigen, destinationFile, true);
+                                }
+
+                                ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text = "40%"));
+                                ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = 40));
+
+
+                            }
+                            catch (Exception ex)
+                            {
+                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de los 3DOF: " + ex.Message)));
+                                continueApplication = false;
+                            }
+
+                            if (continueApplication)
+                            {
+                                try
+                                {
+
+                                    //Copiamos las configuraciones de Babel al directorio de la nueva versión
+                                    ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Copiando archivos de configuración de Babel")));
+                                    string[] archivoBabelConfig = Directory.GetFiles(sourceRoute, "JALTALORBabelConfig*.ini");
+                                    foreach (string archivoBabelConfigOrigen in archivoBabelConfig)
+                                    {
+                                        string fileName = Path.GetFileName(archivoBabelConfigOrigen);
+                                        string destinationFile = Path.Combine(sourceRoute2, fileName);
+                                        File.Copy(archivoBabelConfigOrigen, destinationFile, true);
+                                    }
+
+                                    ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text = "60%"));
+                                    ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = 60));
+
+                                }
+                                catch (Exception ex)
+                                {
+                                    ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de los Babel: " + ex.Message)));
+                                    continueApplication = false;
+                                }
+
+                                if (continueApplication)
+                                {
+                                    try
+                                    {
+
+
+                                        //Copiamos el archivo de configuración de la versión anterior al directorio de la nueva versión
+                                        ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Copiando otros archivos de configuración...")));
+
+
+                                        string[] otherConfigFiles =
+                                        {
+                                            Path.Combine(sourceRoute, "HardwareConfig.xml"),
+                                            Path.Combine(sourceRoute, "FoscamConfig.xml"),
+                                            Path.Combine(sourceRoute, "WebcamConfig.xml"),
+                                        };
+
+                                        foreach (string configFile in otherConfigFiles)
+                                        {
+                                            if (File.Exists(configFile))
+                                            {
+                                                string fileName = Path.GetFileName(configFile);
+                                                string destinationFile = Path.Combine(sourceRoute2, fileName);
+                                                File.Copy(configFile, destinationFile, true);
+                                            }
+                                        }
+                                        ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text = "80%"));
+                                        ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = 80));
+
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de otros archivos: " + ex.Message)));
+                                        continueApplication = false;
+                                    }
+
+
+                                    if (continueApplication)
+                                    {
+
+
+                                        //Copiamos los ejercicios de Training Manager al directorio de la nueva versión
+                                        try
+                                        {
+                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Copiando ejercicios de Training Manager")));
+                                            Directory.CreateDirectory(destinRoute2);
+                                            DirectoryCopy(originRoute, destinRoute2, true);
+
+                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text = "100%"));
+                                            ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = 100));
+                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Copia de archivos completada")));
+                                            simulatorInstallingVersion = false;
+
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de los archivos de TM: " + ex.Message)));
+                                            continueApplication = false;
+
+                                        }
+
+
+
+                                        if (continueApplication)
+                                        {
+
+                                            //Movemos la carpeta de la versión actual a la version_old
+                                            try
+                                            {
+                                                // Verificar si la carpeta de destino existe y borrarla para poder renombrar la otra
+                                                if (Directory.Exists(destinationPath))
+                                                {
+                                                    Directory.Delete(destinationPath, true);
+                                                }
+
+                                                // Verificar si la carpeta de origen existe y luego moverla
+                                                if (Directory.Exists(sourcePath))
+                                                {
+                                                    Directory.Move(sourcePath, destinationPath);
+                                                    ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta se ha renombrado correctamente")));
+                                                }
+                                                else
+                                                {
+
+                                                    ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta no existe")));
+                                                }
+                                            }
+                                            catch (Exception ex)
+                                            {
+                                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error al mover la carpeta de la versión actual: " + ex.Message)));
+                                                continueApplication = false;
+
+                                            }
+
+                                            if (continueApplication)
+                                            {
+
+                                                // Mover la carpeta nueva a directorio de instalación
+                                                try
+                                                {
+                                                    // Verificar si la carpeta de origen existe y luego moverla
+                                                    if (Directory.Exists(sourcePath2))
+                                                    {
+
+                                                        // Verificar si la carpeta de destino existe y borrarla para poder renombrar la otra
+                                                        if (Directory.Exists(destinationPath2))
+                                                        {
+                                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta de destino ya existe.Se reemplazará con la nueva carpeta")));
+                                                            Directory.Delete(destinationPath2, true);
+                                                        }
+                                                        Directory.Move(sourcePath2, destinationPath2);
+                                                        ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta se ha movido correctamente")));
+                                                    }
+                                                    else
+                                                    {
+                                                        ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta de origen no existe")));
+                                                    }
+                                                }
+                                                catch (Exception ex)
+                                                {
+                                                    ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error al mover la versión nueva: " + ex.Message)));
+                                                    continueApplication = false;
+
+                                                }
+
+                                                if (continueApplication)
+                                                {
+
+                                                    //Borramos la versión antigua del simulador ( la carpeta que hemos renombrado arriba)
+                                                    try
+                                                    {
+                                                        // Ruta al directorio de la versión antigua (_OldVersion)
+                                                        string launcherFolderOldVersion = appSettings!["simulatorPath"] + "_OldVersion";
+
+                                                        // Verificar si la carpeta existe
+                                                        if (Directory.Exists(launcherFolderOldVersion))
+                                                        {
+                                                            // Eliminar la carpeta y su contenido
+                                                            Directory.Delete(launcherFolderOldVersion, true);
+                                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta y su contenido se han eliminado correctamente")));
+                                                        }
+                                                        else
+                                                        {
+                                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta a eliminar no existe")));
+
+                                                        }
+                                                    }
+                                                    catch (Exception ex)
+                                                    {
+                                                        ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error al borrar la versión anterior: " + ex.Message)));
+                                                        continueApplication = false;
+
+                                                    }
+
+                                                    if (continueApplication)
+                                                    {
+
+                                                        //Borramos los archivos restantes de la versión nueva
+                                                        try
+                                                        {
+                                                            // Ruta al directorio Simescar_NewVersion
+                                                            string launcherFolder = appSettings!["launcherPath"] + "\\Simescar_NewVersion";
+
+                                                            // Verificar si la carpeta existe
+                                                            if (Directory.Exists(launcherFolder))
+                                                            {
+                                                                // Eliminar la carpeta y su contenido
+                                                                Directory.Delete(launcherFolder, true);
+                                                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta y su contenido se han eliminado correctamente")));
+                                                            }
+                                                            else
+                                                            {
+                                                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta a eliminar no existe")));
+
+                                                            }
+
+
+                                                            // Ruta del archivoZIP que se ha usado para la instalación
+
+                                                            string filePathToDelete = appSettings!["launcherPath"] + "\\" + zipFilePath;
+
+                                                            // Verificar si el archivo existe
+                                                            if (File.Exists(filePathToDelete))
+                                                            {
+                                                                // Eliminar el archivo
+                                                                File.Delete(filePathToDelete);
+                                                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("El archivo comprimido de la instalación se ha borrado correctamente")));
+                                                            }
+                                                            else
+                                                            {
+                                                                Console.WriteLine("El archivo comprimido de la instalación no .");
+                                                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("El archivo comprimido de la instalación no existe")));
+
+                                                            }
+
+
+                                                            // Ruta del archivo que indica que la nueva versión está lista
+
+                                                            string fileReadyPath = appSettings!["launcherPath"] + "\\newVersionReady.simulador";
+
+                                                            // Verificar si el archivo existe
+                                                            if (File.Exists(fileReadyPath))
+                                                            {
+                                                                // Eliminar el archivo
+                                                                File.Delete(fileReadyPath);
+                                                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("El archivo newVersionReady.simulador se ha borrado correctamente.")));
+                                                            }
+                                                            else
+                                                            {
+                                                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("El archivo newVersionReady.simulador no existe")));
+
+                                                            }
+
+
+                                                        }
+                                                        catch (Exception ex)
+                                                        {
+                                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error al eliminar los recursos de la nueva versión: " + ex.Message)));
+                                                            continueApplication = false;
+
+                                                        }
+
+
+                                                        if (continueApplication)
+                                                        {
+                                                            ((Control)lblSimuladorNewVersion).Invoke(new Action(() => ((Control)lblSimuladorNewVersion).Text = ""));
+                                                            ((Control)lblSimuladorVersion).Invoke(new Action(() => ((Control)lblSimuladorVersion).Text = Resources.installedVersion + ": " + simulator_new_version));
+						                                    ((Control)labelSimuladorEstado).Invoke(new Action(() => ((Control)labelSimuladorEstado).Text = Resources.textCompleted));
+						                                    
+                                                            ((Control)btnUpdateSimulador).Invoke(new Action(() => ((Control)btnUpdateSimulador).Text = Resources.textVersionUpdated));
+                                                            ((Control)btnUpdateSimulador).Invoke(new Action(() => ((Control)btnUpdateSimulador).Enabled = false));
+
+
+                                                            startSimulator();
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                        }
+
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                    
+                });
+            }
+            catch (Exception ex)
+            {
+                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error al instalar la versión: " + ex.Message)));
+            }
+        }
+
+
+        public void installLauncherNewVersion() 
+        {
+
+			((Control)titleText).Text = Resources.TitleInstallingUpdate;
+			((Control)descriptionText).Text = Resources.DescriptionInstallingUpdate;
+
+
+			try
+            {
+                string updateFile = "newVersionReady.launcher";
+                string TempUpdateFolder = "TempUpdate";
+             
+                string zipFilePath = File.ReadAllText(updateFile);
+                string updateFilePath = Path.Combine(Path.GetDirectoryName(updateFile)!, zipFilePath);
+
+                // Descomprime el archivo ZIP en el directorio actual
+                ZipFile.ExtractToDirectory(updateFilePath, TempUpdateFolder);
+
+                // Elimina el archivo ZIP original
+                File.Delete(updateFilePath);
+
+                Console.WriteLine("La descompresión se ha completado correctamente y el archivo ZIP ha sido eliminado.");
+
+                string procesoPath = Path.Combine(Directory.GetCurrentDirectory(), "UpdateUpdater.exe");
+
+                // Iniciar el proceso con privilegios de administrador
+                ProcessStartInfo startInfo = new ProcessStartInfo
+                {
+                    FileName = procesoPath,
+                    Verb = "runas" // Esto solicita la elevación de privilegios
+                };
+
+                Process.Start(startInfo);
+
+                Application.Exit();
+            }
+            catch (Exception ex )
+            {
+                // Muestra un mensaje de error si no se puede iniciar el proceso
+                MessageBox.Show("Error al ejecutar UpdateUpdater.exe: " + ex.Message, "Error de actualización", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+		public static void DirectoryCopy(string sourceDirName, string destDirName, bool copySubDirs)
+        {
+            DirectoryInfo dir = new DirectoryInfo(sourceDirName);
+            DirectoryInfo[] dirs = dir.GetDirectories();
+            FileInfo[] files = dir.GetFiles();
+
+            Directory.CreateDirectory(destDirName);
+
+            if (copySubDirs)
+            {
+                foreach (DirectoryInfo subdir in dirs)
+                {
+                    string tempPath = Path.Combine(destDirName, subdir.Name);
+                    DirectoryCopy(subdir.FullName, tempPath, copySubDirs);
+                }
+            }
+
+            foreach (FileInfo file in files)
+            {
+                string tempPath = Path.Combine(destDirName, file.Name);
+                file.CopyTo(tempPath, true);
+            }
+        }
+
+        /// <summary>
+        /// This method checks the connection with Telematics, SFM and Internet.
+        /// </summary>
+        private async static Task checkConnection(Form form)
+        {
+      
+            string[] urlTest =
+            {
+                "https://www.google.com",
+                "https://sfm.example",
+                "https://telematics.example",
+            };
+
+            foreach (string url in urlTest)
+            {
+
+                var (isConnected, tiempoRespuesta) = await VerificarConexion(url);
+
+                ActualizarLabelChecked(url, isConnected, form, tiempoRespuesta);
+            }
+        }
+
+
+        
+
+        public static async Task<(bool Success, TimeSpan TiempoRespuesta)> VerificarConexion(string url)
+        {
+            try
+            {
+                using (HttpClientHandler handler = new HttpClientHandler())
+                {
+                    using (HttpClient client = new HttpClient(handler))
+                    {
+
+                        client.Timeout = TimeSpan.FromSeconds(3);
+
+                        // Realizar la solicitud GET y medir el tiempo
+                        var stopwatch = Stopwatch.StartNew();
+                        HttpResponseMessage response = await client.GetAsync(url);
+                        stopwatch.Stop();
+
+                        return (response.StatusCode == HttpStatusCode.OK, stopwatch.Elapsed);
+
+                    }
+                }
+            }
+            catch (HttpRequestException httpEx)
+            {
+                // Capturar excepciones relacionadas con la solicitud HTTP
+                Console.WriteLine($"Error de solicitud HTTPS: {httpEx.Message}");
+                return (false, TimeSpan.Zero);
+            }
+            catch
+            {
+                return (false, TimeSpan.Zero);
+            }
+        }
+
+        public static void ActualizarLabelChecked(string url, bool isConnected, Form form, TimeSpan tiempoRespuesta)
+        {
+            form.Invoke((MethodInvoker)(() =>
+            {
+                if (url == "https://www.google.com")
+                {
+                    var lblInternetChecked = form.Controls.Find("lblInternetChecked", true).FirstOrDefault() as Label;
+                    if (lblInternetChecked != null)
+                    {
+                        string estado = isConnected ? "OK" : "ERROR";
+                        string tiempoTexto = tiempoRespuesta.TotalSeconds.ToString("0.###"); // Formato más conciso
+                        lblInternetChecked.Text = $"{estado} ({tiempoTexto}s)";
+                        lblInternetChecked.ForeColor = isConnected ? Color.Green : Color.Red;
+                    }
+                }
+                else if (url == "https://sfm.example")
+                {
+                    var lblSFMChecked = form.Controls.Find("lblSFMChecked", true).FirstOrDefault() as Label;
+                    if (lblSFMChecked != null)
+                    {
+                        string estado = isConnected ? "OK" : "ERROR";
+                        string tiempoTexto = tiempoRespuesta.TotalSeconds.ToString("0.###");
+                        lblSFMChecked.Text = $"{estado} ({tiempoTexto}s)";
+                        lblSFMChecked.ForeColor = isConnected ? Color.Green : Color.Red;
+                    }
+                }
+                else if (url == "https://telematics.example")
+                {
+                    var lblTelematicsChecked = form.Controls.Find("lblTelematicsChecked", true).FirstOrDefault() as Label;
+                    if (lblTelematicsChecked != null)
+                    {
+                        string estado = isConnected ? "OK" : "ERROR";
+                        string tiempoTexto = tiempoRespuesta.TotalSeconds.ToString("0.###");
+                        lblTelematicsChecked.Text = $"{estado} ({tiempoTexto}s)";
+                        lblTelematicsChecked.ForeColor = isConnected ? Color.Green : Color.Red;
+                    }
+                }
+
+            }));
+        }
+
+
+        private void simuladorTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
+        {
+            // Check if responseSimulator is not null before accessing it
+            if (responseSimulator != null)
+            {
+                // Obtain the total bytes to receive
+                long? contentLength = responseSimulator.Content.Headers.ContentLength;
+                long totalBytesToReceive = contentLength ?? -1;
+
+                // Calculate the elapsed time since the last event
+                TimeSpan elapsedTime = e.SignalTime - previousTimeSimulator;
+                double elapsedSeconds = elapsedTime.TotalSeconds;
+
+                // Obtain the current size of the downloaded content
+                contentLength = responseSimulator.Content.Headers.ContentLength;
+                long CurrentLength = contentLength ?? 0;
+
+                // Calculate the download speed in MB/s
+                double speed = (CurrentLength / 1024d) / elapsedSeconds / 1024d;
+
+                simuladorUpdateSpeed(speed, CurrentLength, totalBytesToReceive);
+
+                // Save the current bytes received for the next calculation
+                previousBytesReceivedSimulator = CurrentLength;
+                // Update the previousTime to the current time
+                previousTimeSimulator = e.SignalTime;
+            }
+        }
+
+
+        private void launcherTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
+        {
+            // Check if responseLauncher is not null before accessing it
+            if (responseLauncher != null)
+            {
+                // Obtain the total bytes to receive
+                long? contentLength = responseLauncher.Content.Headers.ContentLength;
+                long totalBytesToReceive = contentLength ?? -1;
+
+                // Calculate the elapsed time since the last event
+                TimeSpan elapsedTime = e.SignalTime - previousTimeLauncher;
+                double elapsedSeconds = elapsedTime.TotalSeconds;
+
+                // Obtain the current size of the downloaded content
+                contentLength = responseLauncher.Content.Headers.ContentLength;
+                long CurrentLength = contentLength ?? 0;
+
+                // Calculate the download speed in MB/s
+                double speed = (CurrentLength / 1024d) / elapsedSeconds / 1024d;
+                launcherUpdateSpeed(speed, CurrentLength, totalBytesToReceive);
+
+                // Save the current bytes received for the next calculation
+                previousBytesReceivedLauncher = CurrentLength;
+                // Update the previousTime to the current time
+                previousTimeLauncher = e.SignalTime;
+            }
+        }
+
+
+       
+
+
+
+        /// This method updates the UI based on the bytes received and total bytes to receive.
+        private void simuladorUpdateProgress(long bytesReceived, long totalBytesToReceive)
+        {
+            // Format the progress to bytes, KB, MB or GB
+
+            string progressText;
+
+            if (bytesReceived < 1024L)
+            {
+                progressText = $"{bytesReceived} bytes";
+            }
+            else if (bytesReceived < 1048576L)
+            {
+                double kilobytes = bytesReceived / 1024.0;
+                progressText = $"{kilobytes:F2} KB";
+            }
+            else if (bytesReceived < 1073741824L)
+            {
+                double megabytes = bytesReceived / 1048576.0;
+                progressText = $"{megabytes:F2} MB";
+            }
+            else
+            {
+                double gigabytes = bytesReceived / 1073741824.0;
+                progressText = $"{gigabytes:F2} GB";
+            }
+
+            // Update the label using Invoke to marshal the UI update to the main thread
+            if (((Control)versionDLProgress).InvokeRequired)
+            {
+                ((Control)versionDLProgress).Invoke(new MethodInvoker(() =>
+                {
+                    ((Control)versionDLProgress).Text = progressText;
+                }));
+            }
+            else
+            {
+                ((Control)versionDLProgress).Text = progressText;
+            }
+
+            // Calculate the percentage and update the percentage label
+            double percentage = ((double)bytesReceived / totalBytesToReceive) * 100;
+            if (((Control)versionDLPorcentaje).InvokeRequired)
+            {
+                ((Control)versionDLPorcentaje).Invoke(new MethodInvoker(() =>
+                {
+                    ((Control)versionDLPorcentaje).Text = $"{percentage:F2}%";
+                    versionProgreso!.Value = (int)percentage;
+                }));
+            }
+            else
+            {
+                ((Control)versionDLPorcentaje).Text = $"{percentage:F2}%";
+                versionProgreso!.Value = (int)percentage;
+            }
+        }
+
+        /// This method updates the UI based on the bytes received and total bytes to receive.
+        private void launcherUpdateProgress(long bytesReceived, long totalBytesToReceive)
+        {
+            // Format the progress to bytes, KB, MB or GB
+
+            string progressText;
+
+            if (bytesReceived < 1024L)
+            {
+                progressText = $"{bytesReceived} bytes";
+            }
+            else if (bytesReceived < 1048576L)
+            {
+                double kilobytes = bytesReceived / 1024.0;
+                progressText = $"{kilobytes:F2} KB";
+            }
+            else if (bytesReceived < 1073741824L)
+            {
+                double megabytes = bytesReceived / 1048576.0;
+                progressText = $"{megabytes:F2} MB";
+            }
+            else
+            {
+                double gigabytes = bytesReceived / 1073741824.0;
+                progressText = $"{gigabytes:F2} GB";
+            }
+
+            // Update the label using Invoke to marshal the UI update to the main thread
+            if (((Control)launcherDLProgress).InvokeRequired)
+            {
+                ((Control)launcherDLProgress).Invoke(new MethodInvoker(() =>
+                {
+                    ((Control)launcherDLProgress).Text = progressText;
+                }));
+            }
+            else
+            {
+                ((Control)launcherDLProgress).Text = progressText;
+            }
+
+            // Calculate the percentage and update the percentage label
+            double percentage = ((double)bytesReceived / totalBytesToReceive) * 100;
+            if (((Control)launcherDLPorcentaje).InvokeRequired)
+            {
+                ((Control)launcherDLPorcentaje).Invoke(new MethodInvoker(() =>
+                {
+                    ((Control)launcherDLPorcentaje).Text = $"{percentage:F2}%";
+                    launcherProgreso.Value = (int)percentage;
+                }));
+            }
+            else
+            {
+                ((Control)launcherDLPorcentaje).Text = $"{percentage:F2}%";
+                launcherProgreso.Value = (int)percentage;
+            }
+        }
+
+        /// This method updates the UI based on the current speed.
+        private void simuladorUpdateSpeed(double speed, long bytesReceived, long totalBytesToReceive)
+        {
+
+
+            // Define the speed format
+            string formattedSpeed;
+            if (speed >= 1024)
+            {
+                // Converts to GB/s
+                formattedSpeed = $"{speed / 1024:F2} GB/s";
+            }
+            else
+            {
+                // Converts to MB/s
+                formattedSpeed = $"{speed:F2} MB/s";
+            }
+
+
+            // Update the label using Invoke to marshal the UI update to the main thread
+            if (((Control)versionDLSpeed).InvokeRequired)
+            {
+                ((Control)versionDLSpeed).Invoke(new MethodInvoker(() =>
+                {
+                    ((Control)versionDLSpeed).Text = formattedSpeed;
+                }));
+
+
+            }
+            else
+            {
+                ((Control)versionDLSpeed).Text = formattedSpeed;
+
+            }
+        }
+
+        /// This method updates the UI based on the current speed.
+        private void launcherUpdateSpeed(double speed, long bytesReceived, long totalBytesToReceive)
+        {
+
+
+            // Define the speed format
+            string formattedSpeed;
+            if (speed >= 1024)
+            {
+                // Converts to GB/s
+                formattedSpeed = $"{speed / 1024:F2} GB/s";
+            }
+            else
+            {
+                // Converts to MB/s
+                formattedSpeed = $"{speed:F2} MB/s";
+            }
+
+
+            // Update the label using Invoke to marshal the UI update to the main thread
+            if (((Control)launcherDLSpeed).InvokeRequired)
+            {
+                ((Control)launcherDLSpeed).Invoke(new MethodInvoker(() =>
+                {
+                    ((Control)launcherDLSpeed).Text = formattedSpeed;
+                }));
+
+
+            }
+            else
+            {
+                ((Control)launcherDLSpeed).Text = formattedSpeed;
+
+            }
+        }
+
+
+    }
+
+}
