@@ -19,33 +19,18 @@ namespace IxroRex
 
         private HttpResponseMessage responseLauncher;
         private HttpResponseMessage responseSimulator;
-
-        Label titleText = null!;
-        Label descriptionText = null!;
         Label versionDLProgress = null!;
         Label versionDLSpeed = null!;
         Label versionDLPorcentaje = null!;
-        Label labelSimuladorEstado = null!;
-        
-
-        ProgressBar versionProgreso = null!;       
-        ProgressBar launcherProgreso = null!;
         Label launcherDLPorcentaje = null!;
         Label launcherDLSpeed = null!;
         Label launcherDLProgress = null!;
-
-       
-        Button btnUpdateSimulador = null!;
         Label lblInternetChecked = null!;
         Label lblSFMChecked = null!;
         Label lblTelematicsChecked = null!;
         
-
-        Label lblSimuladorNewVersion = null!;
-        Label lblSimuladorVersion = null!;
-        
      
-        bool continueApplication = false;
+        bool continueApplication = true;
         bool simulatorInstallingVersion = false;
 
         private Dictionary<string, string>? appSettings;
@@ -94,7 +79,7 @@ namespace IxroRex
 
                             long totalBytesExtracted = 0;
                             string extractRoot = Path.GetFullPath(extractPath);
-                            if (!extractRoot.EndsWith(Path.DirectorySeparatorChar))
+                            if (!extractRoot.EndsWith(Path.DirectorySeparatorChar.ToString()))
                             {
                                 extractRoot += Path.DirectorySeparatorChar;
                             }

@@ -7,7 +7,7 @@ namespace IxroRex
     public partial class Form1 : Form
     {
         /// <summary>
-        /// Form1_Shown is hooked to Load, so it runs before the form first appears.
+        /// Form1_Load is hooked to Load, so it runs before the form first appears.
         /// </summary>
         private void InitializeComponent()
         {
@@ -469,7 +469,7 @@ namespace IxroRex
             Controls.Add(closeImg);
             FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             Name = "Form1";
-            Load += Form1_Shown;
+            Load += Form1_Load;
             MouseDown += Form1_MouseDown;
             ((System.ComponentModel.ISupportInitialize)closeImg).EndInit();
             ((System.ComponentModel.ISupportInitialize)logoFenbeto).EndInit();
@@ -484,7 +484,7 @@ namespace IxroRex
             PerformLayout();
         }
         #region Plan formativo
-        private Task RunConnectionCheck() => this.checkConnection(this);
+        private Task RunConnectionCheck() => checkConnection(this);
         public class Curso
         {
 

@@ -13,7 +13,6 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.IO.Compression;
 using Microsoft.Data.Sqlite;
-using JALTALORUninstaller;
 using System.Xml.Serialization;
 using System.Net.Mime;
 using SQLitePCL;
@@ -68,7 +67,7 @@ namespace IxroRex
                 this.btnUpdateSimulador.Text = Resources.InstallNewVersion;
             }
             // The connection check is not awaited, and nothing below depends on its result.
-            Task testConnection = Task.Run(() => checkConnection());
+            Task testConnection = Task.Run(() => RunConnectionCheck());
             string HWID = "";
             List<FinalBatch> finalBatches = new List<FinalBatch>();
             JObject lastCursoObject = new JObject();
@@ -228,7 +227,7 @@ namespace IxroRex
                         finalBatchesArray.Add(finalBatchObject);
                     }
                     this.finalBatchesObject = new JObject(new JProperty("finalBatches", finalBatchesArray));
-                    string UserDataPath = this.appSettings["simulatorPath"] + @"\Application\Data\CloudServices\CloudServices.sqlite";
+                    string UserDataPath = Path.Combine(this.appSettings["simulatorPath"], "Application", "Data", "CloudServices", "CloudServices.sqlite");
                     // The SQLite native provider has to be initialised before the first
                     // SqliteConnection is opened.
                     SQLitePCL.Batteries.Init();

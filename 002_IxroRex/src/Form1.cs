@@ -57,7 +57,7 @@ namespace IxroRex
                 bool ejercicioUpdate = false;
                 int exercisesUpdated = 0;
 
-                string databasePath = appSettings["simulatorPath"]+ "\\Application\\Data\\CloudServices\\CloudServices.sqlite";
+                string databasePath = Path.Combine(appSettings["simulatorPath"], "Application", "Data", "CloudServices", "CloudServices.sqlite");
                 Batteries.Init();
                 // Crear la cadena de conexión usando la ruta de la base de datos
                 string connectionString = "Data Source=" + databasePath + ";";
