@@ -45,7 +45,7 @@ def write_files(catalog, files, launcher_build):
     if launcher_build:
         with zipfile.ZipFile(os.path.join(files, launcher_zip_name(catalog)), "w") as z:
             for folder, _, names in os.walk(launcher_build):
-                for name in names:
+                for name in set(names) - {"config.local.xml"}:
                     path = os.path.join(folder, name)
                     z.write(path, os.path.relpath(path, launcher_build))
 
@@ -58,7 +58,14 @@ def product_of(request, catalog):
 def sfm_answer(request, catalog, base):
     product = product_of(request, catalog)
     if product is None:
-        return {"return_code": "1", "return_message": "No hay software para este modelo de producto"}
+        # Every field is there, as in any answer; only the code and the message refuse.
+        refusal = dict.fromkeys(("serialNumber", "launcher_required_version", "launcher_version_url", "simulator_required_version",
+                                 "simulator_version_url", "granted_days", "authentication_type", "requires_user_authorization",
+                                 "restart_when_ready", "batch_interval", "sendTelemetryType", "sw_typePrincipal"), "")
+        refusal.update(dict.fromkeys(("launcher_download", "launcher_update", "simulator_download", "simulator_update"), False))
+        refusal.update(return_code="1", return_message="No hay software para este modelo de producto",
+                       cursos_obsoletos=[], ejercicios_obsoletos=[], plan_formativo=[])
+        return refusal
     installed = {str(e["id"]): str(e["timestamp"]) for e in (request.get("ejercicios") or {}).get("ejercicios", [])}
     plan, known_exercises = [], set()
     for course in catalog["courses"]:

@@ -48,10 +48,10 @@ namespace UpdateUpdater
 			// Delete all directories except TempUpdate and UpdateUpdater.exe
 			foreach (var system in directoryInfo.GetFileSystemInfos())
 			{
-				// Only TempUpdate and UpdateUpdater.exe survive this pass, so config.local.xml,
-				// which the first loop kept, is deleted here.
+				// TempUpdate, UpdateUpdater.exe and config.local.xml, which the first loop kept,
+				// survive this pass.
 				if (((system is DirectoryInfo directory && directory.Name != "TempUpdate")
-						 || (system is FileInfo file && file.Name != "UpdateUpdater.exe")))
+						 || (system is FileInfo file && file.Name != "UpdateUpdater.exe" && file.Name != "config.local.xml")))
 				{
 					Console.WriteLine("Borrando: " + system.FullName);
 
