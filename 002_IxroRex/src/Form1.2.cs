@@ -142,15 +142,15 @@ namespace IxroRex
 
 
                         //Creamos las rutas que vamos a usar en los métodos de traslado
-                        string sourceRoute = appSettings!["simulatorPath"] + "\\Application";
-                        string sourceRoute2 = extractPath + "\\Simescar\\Application";
-                        string destinRoute2 = sourceRoute2 + "\\Simescar_Data\\StreamingAssets\\TrainingManager";
-                        string originRoute = sourceRoute + "\\Simescar_Data\\StreamingAssets\\TrainingManager"; // Ruta de la carpeta que quieres copiar
+                        string sourceRoute = Path.Combine(appSettings!["simulatorPath"], "Application");
+                        string sourceRoute2 = Path.Combine(extractPath, "Simescar", "Application");
+                        string destinRoute2 = Path.Combine(sourceRoute2, "Simescar_Data", "StreamingAssets", "TrainingManager");
+                        string originRoute = Path.Combine(sourceRoute, "Simescar_Data", "StreamingAssets", "TrainingManager"); // Ruta de la carpeta que quieres copiar
 
                         string sourcePath = appSettings!["simulatorPath"];
                         string destinationPath = appSettings!["simulatorPath"] + "_OldVersion";
 
-                        string sourcePath2 = appSettings!["launcherPath"] + "\\Simescar_NewVersion\\Simescar";
+                        string sourcePath2 = Path.Combine(appSettings!["launcherPath"], "Simescar_NewVersion", "Simescar");
                         string destinationPath2 = appSettings!["simulatorPath"];
 
 

@@ -823,15 +823,15 @@ namespace IxroRex
                         this.versionProgreso.Invoke(new Action(() => versionProgreso.Value = 100));
                         versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Descompresión completa.")));
 
-                        string carpetaAntigua = (string)appSettings["simulatorPath"] + "\\Application";
-                        string carpetaNueva = extractPath + "\\Simescar\\Application";
-                        string carpetaTrainingManagerNueva = carpetaNueva + "\\Simescar_Data\\StreamingAssets\\TrainingManager";
-                        string carpetaTrainingManagerAntigua = carpetaAntigua + "\\Simescar_Data\\StreamingAssets\\TrainingManager";
+                        string carpetaAntigua = Path.Combine(appSettings["simulatorPath"], "Application");
+                        string carpetaNueva = Path.Combine(extractPath, "Simescar", "Application");
+                        string carpetaTrainingManagerNueva = Path.Combine(carpetaNueva, "Simescar_Data", "StreamingAssets", "TrainingManager");
+                        string carpetaTrainingManagerAntigua = Path.Combine(carpetaAntigua, "Simescar_Data", "StreamingAssets", "TrainingManager");
 
                         string carpetaAMover = appSettings["simulatorPath"];
                         string nuevaUbicacion = appSettings["simulatorPath"] + "_OldVersion";
 
-                        string carpetaNuevaVersion = appSettings["launcherPath"] + "\\Simescar_NewVersion\\Simescar";
+                        string carpetaNuevaVersion = Path.Combine(appSettings["launcherPath"], "Simescar_NewVersion", "Simescar");
 
                         string carpetaNuevaVersionAAntigua = appSettings["simulatorPath"];
 

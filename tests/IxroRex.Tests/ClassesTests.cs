@@ -10,6 +10,12 @@ namespace IxroRex.Tests
 {
     public class ClassesTests
     {
+        private static string Answer(System.Threading.Tasks.Task<string> request)
+        {
+            UI.Until(() => request.IsCompleted);
+            return request.GetAwaiter().GetResult();
+        }
+
         [Fact]
         public void FinalBatchesAndInstalledVersionAreReadFromTheSimulatorFolder()
         {
@@ -39,10 +45,10 @@ namespace IxroRex.Tests
             using (var install = new Install())
             {
                 string body = "{\"finalBatches\":{\"finalBatches\":[{\"productModel\":\"CAMION\"}]}}";
-                string answer = jaltalorNet.SendRequestUpdaterCheck(install.Url("/sfm"), "POST", body).Result;
+                string answer = Answer(jaltalorNet.SendRequestUpdaterCheck(install.Url("/sfm"), "POST", body));
                 Assert.Contains("\"serialNumber\": \"SN-CAM-0001\"", answer);
-                Assert.Contains("\"COURSE_ID\": \"1\"", jaltalorNet.SendRequestTelematicsFormativePlan(install.Url("/telematics"), "POST", body).Result);
-                Assert.Equal("", jaltalorNet.SendRequestUpdaterCheck("http://127.0.0.1:1/sfm", "POST", body).Result);
+                Assert.Contains("\"COURSE_ID\": \"1\"", Answer(jaltalorNet.SendRequestTelematicsFormativePlan(install.Url("/telematics"), "POST", body)));
+                Assert.Equal("", Answer(jaltalorNet.SendRequestUpdaterCheck("http://127.0.0.1:1/sfm", "POST", body)));
                 Assert.Equal("Simescar_1.0.0.zip", jaltalorNet.GetFileNameFromUrl(install.Url("/files/Simescar_1.0.0.zip")));
             }
         }
@@ -50,22 +56,29 @@ namespace IxroRex.Tests
         [Fact]
         public void WindowTypeChoosesTheForm()
         {
-            foreach (var (windowType, formType) in new[] { ("default", typeof(Form1)), ("slim", typeof(Form1Slim)) })
+            // Without a server the start-up runs through to the simulator's start.
+            foreach (var (windowType, formType, started) in new[] { ("default", typeof(Form1), "Iniciando ejercicio en el entorno 3D"), ("slim", typeof(Form1Slim), "Iniciando simulador...") })
             {
                 using (var install = new Install(withServer: false, settings: "<add key=\"window_type\" value=\"" + windowType + "\" />"))
                 {
                     Form opened = null;
-                    var thread = new Thread(() =>
+                    string title = null;
+                    int ticks = 0;
+                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                    timer.Tick += (s, e) =>
                     {
-                        System.Windows.Forms.Application.Idle += (s, e) => opened = opened ?? System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault();
-                        typeof(Form1).Assembly.GetType("IxroRex.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-                    });
-                    thread.SetApartmentState(ApartmentState.STA);
-                    thread.Start();
-                    UI.Until(() => opened != null);
+                        opened = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault();
+                        if (opened != null && ((title = opened.Text("titleText")) == started || ++ticks > 300))
+                        {
+                            timer.Stop();
+                            opened.Close();
+                        }
+                    };
+                    timer.Start();
+                    // Main returns once the window it opened is closed.
+                    typeof(Form1).Assembly.GetType("IxroRex.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
                     Assert.IsType(formType, opened);
-                    opened.Invoke(new Action(opened.Close));
-                    Assert.True(thread.Join(10000));
+                    Assert.Equal(started, title);
                 }
             }
         }

@@ -30,6 +30,8 @@ namespace IxroRex.Tests
         public int Port;
         private Process server;
         private readonly string previousDirectory = Environment.CurrentDirectory;
+        private readonly SynchronizationContext previousContext = SynchronizationContext.Current;
+        private static readonly TextWriter standardOutput = Console.Out;
 
         public Install(string simulatorArgs = "", bool withServer = true, Func<string, string> catalog = null, string settings = "", string launcherBuild = null)
         {
@@ -56,6 +58,8 @@ namespace IxroRex.Tests
                 + "<add key=\"telematics_url\" value=\"http://127.0.0.1:" + Port + "/telematics\" />"
                 + settings + "</appSettings></configuration>");
             Environment.CurrentDirectory = InstallDir;
+            // The forms' awaits come back through this thread's message loop, which the tests pump.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
         }
 
         public string Url(string path) => "http://127.0.0.1:" + Port + path;
@@ -91,6 +95,8 @@ namespace IxroRex.Tests
 
         public void Dispose()
         {
+            // The forms send the console to their log box; it must not outlive them.
+            Console.SetOut(standardOutput);
             foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
             {
                 form.Dispose();
@@ -100,6 +106,7 @@ namespace IxroRex.Tests
                 server.Kill();
             }
             Environment.CurrentDirectory = previousDirectory;
+            SynchronizationContext.SetSynchronizationContext(previousContext);
             try { Directory.Delete(Dir, true); } catch (IOException) { }
         }
     }
@@ -115,7 +122,8 @@ namespace IxroRex.Tests
                 System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep(20);
             }
-            Assert.True(condition(), "condition not met in time");
+            Assert.True(condition(), "condition not met in time; log: " + string.Join("\n", System.Windows.Forms.Application.OpenForms.Cast<Form>()
+                .SelectMany(f => f.Controls.Find("textBoxProgreso", true)).Select(c => c.Text)));
         }
 
         public static T Find<T>(this Form form, string name) where T : Control => (T)form.Controls.Find(name, true).First();
@@ -129,6 +137,31 @@ namespace IxroRex.Tests
 
         public static object Call(this object target, string name, params object[] args) =>
             target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
+
+        /// <summary>
+        /// Runs the action while answering the first message box it shows with the given result;
+        /// returns the box's text.
+        /// </summary>
+        public static string AnswerMessageBox(Action action, DialogResult answer)
+        {
+            string text = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                if (box != null && text == null)
+                {
+                    text = (string)box.Field("msgbox_text");
+                    box.DialogResult = answer;
+                    box.Close();
+                }
+            };
+            timer.Start();
+            action();
+            Until(() => text != null);
+            timer.Dispose();
+            return text;
+        }
 
         /// <summary>Shows a new form and runs its message loop until its start-up has got as far as asked.</summary>
         public static T Start<T>(Func<T, bool> done) where T : Form, new()

@@ -1,0 +1,137 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace IxroRex.Tests
+{
+    public class UpdateTests
+    {
+        private static string NewerVersions(string catalog) =>
+            catalog.Replace("\"version\": \"v3.0\"", "\"version\": \"v3.1\"").Replace("\"version\": \"1.0.0\"", "\"version\": \"1.1.0\"");
+
+        private static Form1 StartForm1() => UI.Start<Form1>(f => f.Text("labelPlanFormativoEstado") != "En espera...");
+
+        [Fact]
+        public void NewerVersionsAreDownloadedInTheBackground()
+        {
+            using (var install = new Install(catalog: NewerVersions, launcherBuild: AppDomain.CurrentDomain.BaseDirectory))
+            {
+                var form = StartForm1();
+                Assert.Equal("¡Nueva versión recibida!: v3.1", form.Text("lblNewLauncherVersion"));
+                Assert.Equal("¡Nueva versión recibida!: 1.1.0", form.Text("lblSimuladorNewVersion"));
+
+                UI.Until(() => form.Text("labelSimuladorEstado") == "Nueva versión del ejercicio descargada");
+
+                Assert.Equal("Nueva versión del LAUNCHER descargada", form.Text("labelLauncherEstado"));
+                Assert.Equal("IxroRex_v3.1.zip", File.ReadAllText("newVersionReady.launcher"));
+                Assert.Equal("Simescar_1.1.0.zip", File.ReadAllText("newVersionReady.simulador"));
+                Assert.Contains("UpdateUpdater.exe", ZipFile.OpenRead("IxroRex_v3.1.zip").Entries.Select(e => e.Name));
+                Assert.Equal(new FileInfo(Path.Combine(install.Dir, "files", "Simescar_1.1.0.zip")).Length, new FileInfo("Simescar_1.1.0.zip").Length);
+                Assert.Equal("100.00%", form.Text("versionDLPorcentaje"));
+                Assert.True(form.Find<Button>("btnUpdateLauncher").Enabled);
+                Assert.True(form.Find<Button>("btnUpdateSimulador").Enabled);
+                // No start while a new simulator is on its way.
+                Assert.False(File.Exists(Path.Combine(install.Application, "iniciado.log")));
+            }
+        }
+
+        [Fact]
+        public void NothingIsDownloadedWhenVersionsAreEqualOrDownloadsAreOff()
+        {
+            foreach (var catalog in new Func<string, string>[] { c => c, c => NewerVersions(c).Replace("\"download\": true", "\"download\": false") })
+            {
+                using (var install = new Install(catalog: catalog))
+                {
+                    var form = StartForm1();
+
+                    Assert.Equal("Completado", form.Text("labelLauncherEstado"));
+                    Assert.Equal("Completado", form.Text("labelSimuladorEstado"));
+                    Assert.Equal("   ", form.Text("lblSimuladorNewVersion"));
+                    Assert.False(form.Find<Button>("btnUpdateSimulador").Enabled);
+                    Assert.Empty(Directory.GetFiles(".", "*.zip").Concat(Directory.GetFiles(".", "newVersionReady.*")));
+                }
+            }
+        }
+
+        [Fact]
+        public void AReadyLauncherIsInstalledAtStartThroughUpdateUpdater()
+        {
+            using (var install = new Install())
+            {
+                string build = Path.Combine(install.Dir, "build");
+                Directory.CreateDirectory(build);
+                File.WriteAllText(Path.Combine(build, "nuevo.txt"), "v3.1");
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UpdateUpdater.exe"), Path.Combine(build, "UpdateUpdater.exe"));
+                File.Copy(Path.Combine(build, "UpdateUpdater.exe"), "UpdateUpdater.exe");
+                ZipFile.CreateFromDirectory(build, "IxroRex_v3.1.zip");
+                File.WriteAllText("newVersionReady.launcher", "IxroRex_v3.1.zip");
+                File.WriteAllText("viejo.txt", "v3.0");
+
+                var form = new Form1();
+                form.Show();
+                // UpdateUpdater clears the folder, copies TempUpdate's files in and writes Update.bat.
+                UI.Until(() => File.Exists(Path.Combine("TempUpdate", "Update.bat")));
+                UI.Until(() => File.Exists("nuevo.txt"));
+
+                Assert.False(File.Exists("viejo.txt"));
+                Assert.False(File.Exists("IxroRex_v3.1.zip"));
+                Assert.False(File.Exists("newVersionReady.launcher"));
+                Assert.True(File.Exists("config.local.xml"));
+                Assert.True(File.Exists(Path.Combine("TempUpdate", "nuevo.txt")));
+                Assert.Contains("taskkill /f /im UpdateUpdater.exe", File.ReadAllText(Path.Combine("TempUpdate", "Update.bat")));
+            }
+        }
+
+        [Fact]
+        public void ADownloadedSimulatorIsInstalledKeepingItsConfigurationAndStarted()
+        {
+            using (var install = new Install("--model CAMION", catalog: NewerVersions))
+            {
+                File.WriteAllText(Path.Combine(install.Application, "JALTALOR3DOFConfig1.ini"), "3dof");
+                File.WriteAllText(Path.Combine(install.Application, "JALTALORBabelConfig1.ini"), "babel");
+                string exercise = Path.Combine(install.Application, "Simescar_Data", "StreamingAssets", "TrainingManager", "101");
+                Directory.CreateDirectory(exercise);
+                File.WriteAllText(Path.Combine(exercise, "exercise.json"), "{}");
+                File.Copy(Path.Combine(install.Dir, "files", "Simescar_1.1.0.zip"), "Simescar_1.1.0.zip");
+                File.WriteAllText("newVersionReady.simulador", "Simescar_1.1.0.zip");
+
+                var form = UI.Start<Form1>(f => f.Text("titleText") == "Nueva versión lista");
+                form.Find<Button>("btnUpdateSimulador").PerformClick();
+                UI.Until(() => form.Text("labelSimuladorEstado") == "Completado");
+
+                Assert.Equal("Tu versión: 1.1.0", form.Text("lblSimuladorVersion"));
+                Assert.Equal("1.1.0", jaltalorSW.getSimVersionInstalled(install.SimulatorDir));
+                foreach (string carried in new[] { "JALTALOR3DOFConfig1.ini", "JALTALORBabelConfig1.ini", "HardwareConfig.xml", Path.Combine("Simescar_Data", "StreamingAssets", "TrainingManager", "101", "exercise.json") })
+                {
+                    Assert.True(File.Exists(Path.Combine(install.Application, carried)), carried);
+                }
+                Assert.False(Directory.Exists(install.SimulatorDir + "_OldVersion"));
+                Assert.False(Directory.Exists("Simescar_NewVersion"));
+                Assert.False(File.Exists("Simescar_1.1.0.zip"));
+                Assert.False(File.Exists("newVersionReady.simulador"));
+                UI.Until(() => File.Exists(Path.Combine(install.Application, "iniciado.log")));
+            }
+        }
+
+        [Fact]
+        public void ABrokenSimulatorZipStopsTheInstall()
+        {
+            using (var install = new Install(catalog: NewerVersions))
+            {
+                File.WriteAllText("Simescar_1.1.0.zip", "no es un zip");
+                File.WriteAllText("newVersionReady.simulador", "Simescar_1.1.0.zip");
+
+                var form = UI.Start<Form1>(f => f.Text("titleText") == "Nueva versión lista");
+                form.Find<Button>("btnUpdateSimulador").PerformClick();
+                UI.Until(() => form.Log().Contains("Se ha producido un error en el proceso de descompresión"));
+
+                Assert.Equal("1.0.0", jaltalorSW.getSimVersionInstalled(install.SimulatorDir));
+                Assert.Equal("Instalando nueva versión del ejercicio.", form.Text("labelSimuladorEstado"));
+            }
+        }
+    }
+}
