@@ -66,8 +66,9 @@ namespace IxroRex
                 this.btnUpdateSimulador.Enabled = true;
                 this.btnUpdateSimulador.Text = Resources.InstallNewVersion;
             }
-            // The connection check is not awaited, and nothing below depends on its result.
-            Task testConnection = Task.Run(() => RunConnectionCheck());
+            // The connection check is not awaited, and nothing below depends on its result. It runs
+            // on the UI thread, where its console output and labels belong.
+            Task testConnection = RunConnectionCheck();
             string HWID = "";
             List<FinalBatch> finalBatches = new List<FinalBatch>();
             JObject lastCursoObject = new JObject();

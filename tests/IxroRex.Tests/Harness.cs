@@ -32,6 +32,7 @@ namespace IxroRex.Tests
         private readonly string previousDirectory = Environment.CurrentDirectory;
         private readonly SynchronizationContext previousContext = SynchronizationContext.Current;
         private static readonly TextWriter standardOutput = Console.Out;
+        private readonly System.Globalization.CultureInfo previousCulture = Thread.CurrentThread.CurrentUICulture;
 
         public Install(string simulatorArgs = "", bool withServer = true, Func<string, string> catalog = null, string settings = "", string launcherBuild = null)
         {
@@ -107,6 +108,7 @@ namespace IxroRex.Tests
             }
             Environment.CurrentDirectory = previousDirectory;
             SynchronizationContext.SetSynchronizationContext(previousContext);
+            Thread.CurrentThread.CurrentUICulture = previousCulture;
             try { Directory.Delete(Dir, true); } catch (IOException) { }
         }
     }
@@ -139,8 +141,8 @@ namespace IxroRex.Tests
             target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
 
         /// <summary>
-        /// Runs the action while answering the first message box it shows with the given result;
-        /// returns the box's text.
+        /// Runs the action while answering the message boxes it shows with the given result;
+        /// returns the first box's text.
         /// </summary>
         public static string AnswerMessageBox(Action action, DialogResult answer)
         {
@@ -149,9 +151,9 @@ namespace IxroRex.Tests
             timer.Tick += (s, e) =>
             {
                 Form box = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-                if (box != null && text == null)
+                if (box != null)
                 {
-                    text = (string)box.Field("msgbox_text");
+                    text = text ?? (string)box.Field("msgbox_text");
                     box.DialogResult = answer;
                     box.Close();
                 }
