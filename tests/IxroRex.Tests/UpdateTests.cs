@@ -133,5 +133,25 @@ namespace IxroRex.Tests
                 Assert.Equal("Instalando nueva versión del ejercicio.", form.Text("labelSimuladorEstado"));
             }
         }
+        [Fact]
+        public void Form1SlimDownloadsTheNewVersionsThenInstallsTheSimulatorAtTheNextStart()
+        {
+            using (var install = new Install(catalog: NewerVersions, launcherBuild: AppDomain.CurrentDomain.BaseDirectory))
+            {
+                var form = UI.Start<Form1Slim>(f => f.Find<Button>("btnUpdateLauncher").Enabled && f.Find<Button>("btnUpdateSimulador").Enabled);
+
+                Assert.Equal("IxroRex_v3.1.zip", File.ReadAllText("newVersionReady.launcher"));
+                Assert.Equal("Simescar_1.1.0.zip", File.ReadAllText("newVersionReady.simulador"));
+                Assert.True(form.Find<Button>("btnUpdateSimulador").Enabled);
+                form.Dispose();
+
+                File.Delete("newVersionReady.launcher");
+                form = UI.Start<Form1Slim>(f => f.Text("lblSimuladorVersion") == "Versión instalada: 1.1.0");
+
+                Assert.Equal("1.1.0", jaltalorSW.getSimVersionInstalled(install.SimulatorDir));
+                Assert.False(File.Exists("newVersionReady.simulador"));
+                UI.Until(() => File.Exists(Path.Combine(install.Application, "iniciado.log")));
+            }
+        }
     }
 }
