@@ -56,6 +56,7 @@ namespace IxroRex.Tests
         [Fact]
         public void WindowTypeChoosesTheForm()
         {
+            Action main = () => typeof(Form1).Assembly.GetType("IxroRex.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
             // Without a server the start-up runs through to the simulator's start.
             foreach (var (windowType, formType, started) in new[] { ("default", typeof(Form1), "Iniciando ejercicio en el entorno 3D"), ("slim", typeof(Form1Slim), "Iniciando simulador...") })
             {
@@ -76,10 +77,15 @@ namespace IxroRex.Tests
                     };
                     timer.Start();
                     // Main returns once the window it opened is closed.
-                    typeof(Form1).Assembly.GetType("IxroRex.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+                    main();
                     Assert.IsType(formType, opened);
                     Assert.Equal(started, title);
                 }
+            }
+            using (var install = new Install(withServer: false, settings: "<add key=\"window_type\" value=\"otro\" />"))
+            {
+                Assert.Equal("Valor inesperado en la configuración.", UI.AnswerMessageBox(main, DialogResult.OK));
+                Assert.Empty(System.Windows.Forms.Application.OpenForms);
             }
         }
     }
