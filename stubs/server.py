@@ -11,7 +11,7 @@ of type 1 and, with --launcher-build, the launcher update zip made of that build
 
     python3 stubs/server.py [--port 8765] [--catalog stubs/catalog.json] [--files DIR] [--launcher-build DIR]
 """
-import argparse, io, json, os, sys, tempfile, zipfile
+import argparse, hashlib, json, os, sys, tempfile, zipfile
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 
 sys.path.insert(0, os.path.dirname(os.path.abspath(__file__)))
@@ -55,7 +55,7 @@ def product_of(request, catalog):
     return catalog["products"].get(batches[0].get("productModel"))
 
 
-def sfm_answer(request, catalog, base):
+def sfm_answer(request, catalog, base, files):
     product = product_of(request, catalog)
     if product is None:
         # Every field is there, as in any answer; only the code and the message refuse.
@@ -92,7 +92,7 @@ def sfm_answer(request, catalog, base):
     }
 
 
-def telematics_answer(request, catalog, base):
+def telematics_answer(request, catalog, base, files):
     if product_of(request, catalog) is None:
         return {"return_code": "1", "return_message": "No hay plan formativo para este modelo de producto", "EXERCISES": {"COURSES": {"COURSE": []}}}
     courses = []
@@ -105,7 +105,9 @@ def telematics_answer(request, catalog, base):
                         "PF_TYPE": e["pf_type"], "EXERCISE_TIMESTAMP": str(e["timestamp"])}
             if e["type"] == 1:
                 exercise["EXERCISE_TMFILE"] = e.get("tmfile", "%s/files/tm/%d.zip" % (base, e["id"]))
-                exercise["EXERCISE_TMFILE_HASH"] = "%08x" % (e["id"] * 2654435761 % 2**32)
+                zip_path = os.path.join(files, "tm", "%d.zip" % e["id"])
+                with open(zip_path, "rb") as f:
+                    exercise["EXERCISE_TMFILE_HASH"] = hashlib.md5(f.read()).hexdigest()
             if "config" in e:
                 exercise["EXERCISE_CONFIG"] = e["config"]
             if "infractions" in e:
@@ -141,7 +143,7 @@ def make_handler(catalog_path, files):
             with open(catalog_path, encoding="utf-8") as f:
                 catalog = json.load(f)
             base = "http://%s:%d" % self.server.server_address[:2]
-            self.send(200, json.dumps(answer(request, catalog, base), ensure_ascii=False).encode("utf-8"))
+            self.send(200, json.dumps(answer(request, catalog, base, files), ensure_ascii=False).encode("utf-8"))
 
         do_PUT = do_POST
     return Handler

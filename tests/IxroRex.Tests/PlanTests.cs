@@ -61,7 +61,8 @@ namespace IxroRex.Tests
                 {
                     Assert.True(File.Exists(Path.Combine(TrainingManager(install, id), "exercise.json")));
                     Assert.True(File.Exists(TrainingManager(install, id + ".zip")));
-                    Assert.Matches("^[0-9a-f]{8}$", File.ReadAllText(TrainingManager(install, id + ".hash")));
+                    string md5 = string.Concat(System.Security.Cryptography.MD5.Create().ComputeHash(File.ReadAllBytes(TrainingManager(install, id + ".zip"))).Select(b => b.ToString("x2")));
+                    Assert.Equal(md5, File.ReadAllText(TrainingManager(install, id + ".hash")));
                 }
                 Assert.Equal("1760003600", File.ReadAllText(TrainingManager(install, "102.timestamp")));
                 Assert.Equal("1760007200", File.ReadAllText(Path.Combine(install.Application, "Data", "Socrates", "201.time")));
