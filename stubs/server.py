@@ -26,28 +26,29 @@ def simulator_zip_name(catalog):
     return "Simescar_%s.zip" % catalog["simulator"]["version"]
 
 
+def zip_tree(zip_path, root, leave_out=()):
+    """Zips the tree under root, its folders as entries of their own, without the names in leave_out."""
+    with zipfile.ZipFile(zip_path, "w") as z:
+        for folder, _, names in os.walk(root):
+            if folder != root:
+                z.write(folder, os.path.relpath(folder, root))
+            for name in set(names) - set(leave_out):
+                path = os.path.join(folder, name)
+                z.write(path, os.path.relpath(path, root))
+
+
 def write_files(catalog, files, launcher_build):
     os.makedirs(os.path.join(files, "tm"), exist_ok=True)
     with tempfile.TemporaryDirectory() as tree:
         simulator.layout(os.path.join(tree, "Simescar"), catalog["simulator"]["version"])
-        with zipfile.ZipFile(os.path.join(files, simulator_zip_name(catalog)), "w") as z:
-            for folder, _, names in os.walk(tree):
-                if folder != tree:
-                    z.write(folder, os.path.relpath(folder, tree))
-                for name in names:
-                    path = os.path.join(folder, name)
-                    z.write(path, os.path.relpath(path, tree))
+        zip_tree(os.path.join(files, simulator_zip_name(catalog)), tree)
     for course in catalog["courses"]:
         for exercise in course["exercises"]:
             if exercise["type"] == 1:
                 with zipfile.ZipFile(os.path.join(files, "tm", "%d.zip" % exercise["id"]), "w") as z:
                     z.writestr("exercise.json", json.dumps({"id": exercise["id"], "timestamp": exercise["timestamp"]}))
     if launcher_build:
-        with zipfile.ZipFile(os.path.join(files, launcher_zip_name(catalog)), "w") as z:
-            for folder, _, names in os.walk(launcher_build):
-                for name in set(names) - {"config.local.xml"}:
-                    path = os.path.join(folder, name)
-                    z.write(path, os.path.relpath(path, launcher_build))
+        zip_tree(os.path.join(files, launcher_zip_name(catalog)), launcher_build, {"config.local.xml"})
 
 
 def product_of(request, catalog):
