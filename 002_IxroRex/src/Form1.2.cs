@@ -11,10 +11,12 @@ namespace IxroRex
     public partial class Form1 : Form
     {
         private static long previousBytesReceivedSimulator;
+        private static long bytesReceivedSimulator;
         private DateTime previousTimeSimulator;
 
 
         private static long previousBytesReceivedLauncher;
+        private static long bytesReceivedLauncher;
         private DateTime previousTimeLauncher;
 
         private HttpResponseMessage responseLauncher;
@@ -678,11 +680,10 @@ namespace IxroRex
                 double elapsedSeconds = elapsedTime.TotalSeconds;
 
                 // Obtain the current size of the downloaded content
-                contentLength = responseSimulator.Content.Headers.ContentLength;
-                long CurrentLength = contentLength ?? 0;
+                long CurrentLength = bytesReceivedSimulator;
 
                 // Calculate the download speed in MB/s
-                double speed = (CurrentLength / 1024d) / elapsedSeconds / 1024d;
+                double speed = ((CurrentLength - previousBytesReceivedSimulator) / 1024d) / elapsedSeconds / 1024d;
 
                 simuladorUpdateSpeed(speed, CurrentLength, totalBytesToReceive);
 
@@ -708,11 +709,10 @@ namespace IxroRex
                 double elapsedSeconds = elapsedTime.TotalSeconds;
 
                 // Obtain the current size of the downloaded content
-                contentLength = responseLauncher.Content.Headers.ContentLength;
-                long CurrentLength = contentLength ?? 0;
+                long CurrentLength = bytesReceivedLauncher;
 
                 // Calculate the download speed in MB/s
-                double speed = (CurrentLength / 1024d) / elapsedSeconds / 1024d;
+                double speed = ((CurrentLength - previousBytesReceivedLauncher) / 1024d) / elapsedSeconds / 1024d;
                 launcherUpdateSpeed(speed, CurrentLength, totalBytesToReceive);
 
                 // Save the current bytes received for the next calculation
@@ -730,6 +730,7 @@ namespace IxroRex
         /// This method updates the UI based on the bytes received and total bytes to receive.
         private void simuladorUpdateProgress(long bytesReceived, long totalBytesToReceive)
         {
+            bytesReceivedSimulator = bytesReceived;
             // Format the progress to bytes, KB, MB or GB
 
             string progressText;
@@ -787,6 +788,7 @@ namespace IxroRex
         /// This method updates the UI based on the bytes received and total bytes to receive.
         private void launcherUpdateProgress(long bytesReceived, long totalBytesToReceive)
         {
+            bytesReceivedLauncher = bytesReceived;
             // Format the progress to bytes, KB, MB or GB
 
             string progressText;

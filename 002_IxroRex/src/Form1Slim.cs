@@ -73,8 +73,10 @@ namespace IxroRex
          static HttpClient httpClientSimulator;
 
         static long previousBytesReceivedSimulator = 0;
+        static long bytesReceivedSimulator = 0;
         DateTime previousTimeSimulator;
         static long previousBytesReceivedLauncher = 0;
+        static long bytesReceivedLauncher = 0;
         DateTime previousTimeLauncher;
 
         HttpResponseMessage responseLauncher;
@@ -1236,8 +1238,8 @@ namespace IxroRex
                 TimeSpan timeSinceLastReceived = e.SignalTime - previousTimeSimulator;
                 double secondsSinceLastReceived = timeSinceLastReceived.TotalSeconds;
 
-                long bytesReceived = responseSimulator.Content.Headers.ContentLength.GetValueOrDefault();
-                double speed = (bytesReceived / 1024.0 / secondsSinceLastReceived) / 1024.0;
+                long bytesReceived = bytesReceivedSimulator;
+                double speed = (bytesReceived - previousBytesReceivedSimulator) / 1024.0 / secondsSinceLastReceived;
 
                 simuladorUpdateSpeed(speed, bytesReceived, totalBytesToReceive);
 
@@ -1254,8 +1256,8 @@ namespace IxroRex
                 TimeSpan timeSinceLastReceived = e.SignalTime - previousTimeLauncher;
                 double secondsSinceLastReceived = timeSinceLastReceived.TotalSeconds;
 
-                long bytesReceived = responseLauncher.Content.Headers.ContentLength.GetValueOrDefault();
-                double speed = (bytesReceived / 1024.0 / secondsSinceLastReceived) / 1024.0;
+                long bytesReceived = bytesReceivedLauncher;
+                double speed = (bytesReceived - previousBytesReceivedLauncher) / 1024.0 / secondsSinceLastReceived;
 
                 launcherUpdateSpeed(speed, bytesReceived, totalBytesToReceive);
 
@@ -1266,6 +1268,7 @@ namespace IxroRex
 
         private void simuladorUpdateProgress(long bytesReceived, long totalBytesToReceive)
         {
+            bytesReceivedSimulator = bytesReceived;
             string progressText;
 
             if (bytesReceived < 1024)
@@ -1313,6 +1316,7 @@ namespace IxroRex
 
         private void launcherUpdateProgress(long bytesReceived, long totalBytesToReceive)
         {
+            bytesReceivedLauncher = bytesReceived;
             string progressText;
 
             if (bytesReceived < 1024)

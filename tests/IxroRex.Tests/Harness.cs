@@ -34,7 +34,7 @@ namespace IxroRex.Tests
         private static readonly TextWriter standardOutput = Console.Out;
         private readonly System.Globalization.CultureInfo previousCulture = Thread.CurrentThread.CurrentUICulture;
 
-        public Install(string simulatorArgs = "", bool withServer = true, Func<string, string> catalog = null, string settings = "", string launcherBuild = null)
+        public Install(string simulatorArgs = "", bool withServer = true, Func<string, string> catalog = null, string settings = "", string launcherBuild = null, string serverArgs = "")
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             Directory.CreateDirectory(Path.Combine(InstallDir, "img"));
@@ -48,7 +48,7 @@ namespace IxroRex.Tests
             if (withServer)
             {
                 server = Python("server.py", "--port " + Port + " --catalog \"" + CatalogPath + "\" --files \"" + Path.Combine(Dir, "files") + "\""
-                    + (launcherBuild == null ? "" : " --launcher-build \"" + launcherBuild + "\""));
+                    + (launcherBuild == null ? "" : " --launcher-build \"" + launcherBuild + "\"") + " " + serverArgs);
                 Assert.StartsWith("stand-in", server.StandardOutput.ReadLine());
             }
             File.WriteAllText(Path.Combine(InstallDir, "config.local.xml"),

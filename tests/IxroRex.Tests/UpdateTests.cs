@@ -40,6 +40,30 @@ namespace IxroRex.Tests
         }
 
         [Fact]
+        public void TheDownloadSpeedIsTheRateOfTheLastSecondInBothWindows()
+        {
+            // Two 4.5 MB zips at 1.5 MB a second: each speed label must show about 1.5 MB/s, not the zip's 4.5 MB.
+            foreach (bool slim in new[] { false, true })
+            {
+                using (var install = new Install(catalog: NewerVersions, serverArgs: "--rate 1572864"))
+                {
+                    foreach (string zip in new[] { "IxroRex_v3.1.zip", "Simescar_1.1.0.zip" })
+                    {
+                        File.WriteAllBytes(Path.Combine(install.Dir, "files", zip), new byte[3 * 1572864]);
+                    }
+                    Form form = slim ? UI.Start<Form1Slim>(f => true) : UI.Start<Form1>(f => true);
+                    UI.Until(() => File.Exists("newVersionReady.launcher") && File.Exists("newVersionReady.simulador"), 60000);
+
+                    foreach (string label in new[] { "launcherDLSpeed", "versionDLSpeed" })
+                    {
+                        Assert.EndsWith(" MB/s", form.Text(label));
+                        Assert.InRange(double.Parse(form.Text(label).Split(' ')[0]), 1.0, 2.0);
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void NothingIsDownloadedWhenVersionsAreEqualOrDownloadsAreOff()
         {
             foreach (var catalog in new Func<string, string>[] { c => c, c => NewerVersions(c).Replace("\"download\": true", "\"download\": false") })
