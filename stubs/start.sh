@@ -20,4 +20,6 @@ fi
 python3 "$repo/stubs/server.py" --catalog "${CATALOG:-$repo/stubs/catalog.json}" --files "$root/files" --launcher-build "$root/install" &
 trap 'kill $!' EXIT
 sleep 1
-if [ -n "${DISPLAY:-}" ]; then mono IxroRex.exe; else xvfb-run -a -s "-screen 0 1600x900x24" mono IxroRex.exe; fi
+# A language change makes IxroRex start itself again and end: wait for the one it started too.
+run='mono IxroRex.exe; while pgrep -f "^[^ ]*mono[^ ]* $PWD/IxroRex.exe" >/dev/null; do sleep 1; done'
+if [ -n "${DISPLAY:-}" ]; then bash -c "$run"; else xvfb-run -a -s "-screen 0 1600x900x24" bash -c "$run"; fi
