@@ -8,9 +8,10 @@ file, read again on every request, and from the request itself:
   GET  /files/NAME  the update zips and TM zips, served from the files folder
 At start it writes into the files folder the simulator update zip, a TM zip for each exercise
 of type 1 and, with --launcher-build, the launcher update zip made of that build folder.
-With --rate the files go out at that many bytes a second, as over a slow line.
+With --rate the files go out at that many bytes a second, as over a slow line; with
+--no-length they go out without a Content-Length, ending when the connection closes.
 
-    python3 stubs/server.py [--port 8765] [--catalog stubs/catalog.json] [--files DIR] [--launcher-build DIR] [--rate BYTES]
+    python3 stubs/server.py [--port 8765] [--catalog stubs/catalog.json] [--files DIR] [--launcher-build DIR] [--rate BYTES] [--no-length]
 """
 import argparse, hashlib, json, os, sys, tempfile, time, zipfile
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
@@ -120,12 +121,13 @@ def telematics_answer(request, catalog, base, files):
     return {"return_code": "0", "return_message": "OK", "EXERCISES": {"COURSES": {"COURSE": courses}}}
 
 
-def make_handler(catalog_path, files, rate=0):
+def make_handler(catalog_path, files, rate=0, length=True):
     class Handler(BaseHTTPRequestHandler):
-        def send(self, code, body, kind="application/json", rate=0):
+        def send(self, code, body, kind="application/json", rate=0, length=True):
             self.send_response(code)
             self.send_header("Content-Type", kind)
-            self.send_header("Content-Length", str(len(body)))
+            if length:
+                self.send_header("Content-Length", str(len(body)))
             self.end_headers()
             step = rate // 10 or len(body) or 1
             for start in range(0, len(body), step):
@@ -136,7 +138,7 @@ def make_handler(catalog_path, files, rate=0):
             path = os.path.normpath(os.path.join(files, self.path[len("/files/"):])) if self.path.startswith("/files/") else ""
             if path.startswith(os.path.abspath(files)) and os.path.isfile(path):
                 with open(path, "rb") as f:
-                    self.send(200, f.read(), "application/zip", rate)
+                    self.send(200, f.read(), "application/zip", rate, length)
             else:
                 self.send(404, b"not found", "text/plain")
 
@@ -162,10 +164,11 @@ if __name__ == "__main__":
     parser.add_argument("--files", default=os.path.join(tempfile.gettempdir(), "ixrorex-stub-files"))
     parser.add_argument("--launcher-build")
     parser.add_argument("--rate", type=int, default=0)
+    parser.add_argument("--no-length", action="store_true")
     args = parser.parse_args()
     files = os.path.abspath(args.files)
     with open(args.catalog, encoding="utf-8") as f:
         write_files(json.load(f), files, args.launcher_build)
-    server = ThreadingHTTPServer(("127.0.0.1", args.port), make_handler(os.path.abspath(args.catalog), files, args.rate))
+    server = ThreadingHTTPServer(("127.0.0.1", args.port), make_handler(os.path.abspath(args.catalog), files, args.rate, not args.no_length))
     print("stand-in SFM/Telematics on http://127.0.0.1:%d" % args.port, flush=True)
     server.serve_forever()

@@ -21,6 +21,7 @@ namespace UpdateUpdater
 				foreach (Process process in processes)
 				{
 					process.Kill(); // Cerrar el proceso
+					process.WaitForExit(); // Sus archivos siguen bloqueados hasta que termina
 					Console.WriteLine("Aplicación cerrada");
 				}
 			}

@@ -95,7 +95,7 @@ namespace IxroRex
                                 }
 
 
-                                if (entry.Length == 0)
+                                if (entry.Name == "")
                                 {
                                     Directory.CreateDirectory(outputPath);
                                     continue;
@@ -489,7 +489,19 @@ namespace IxroRex
                         }
                     }
 
-                    
+                    // Una instalación que no termina se avisa, y el botón permite volver a intentarlo
+                    if (!continueApplication)
+                    {
+                        ((Control)titleText).Invoke(new Action(() =>
+                        {
+                            titleText.Text = Resources.textError;
+                            descriptionText.Text = Resources.ErrorInstallingNewVersion;
+                            labelSimuladorEstado.Text = Resources.textError;
+                            btnUpdateSimulador.Enabled = true;
+                            btnUpdateSimulador.Text = Resources.InstallNewVersion;
+                        }));
+                    }
+                    simulatorInstallingVersion = false;
                 });
             }
             catch (Exception ex)
@@ -769,7 +781,7 @@ namespace IxroRex
             }
 
             // Calculate the percentage and update the percentage label
-            double percentage = ((double)bytesReceived / totalBytesToReceive) * 100;
+            double percentage = totalBytesToReceive > 0 ? ((double)bytesReceived / totalBytesToReceive) * 100 : 0;
             if (((Control)versionDLPorcentaje).InvokeRequired)
             {
                 ((Control)versionDLPorcentaje).Invoke(new MethodInvoker(() =>
@@ -827,7 +839,7 @@ namespace IxroRex
             }
 
             // Calculate the percentage and update the percentage label
-            double percentage = ((double)bytesReceived / totalBytesToReceive) * 100;
+            double percentage = totalBytesToReceive > 0 ? ((double)bytesReceived / totalBytesToReceive) * 100 : 0;
             if (((Control)launcherDLPorcentaje).InvokeRequired)
             {
                 ((Control)launcherDLPorcentaje).Invoke(new MethodInvoker(() =>

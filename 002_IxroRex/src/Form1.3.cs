@@ -431,15 +431,15 @@ namespace IxroRex
             installSimulatorNewVersion();
         }
 
+        // La ventana del plan formativo abierta, o null cuando se ha cerrado
+        private FormPlanFormativo formViewPlanFormativo;
+
         private void btnViewPlanFormativo_Click(object sender, EventArgs e)
         {
 
 
-            FormPlanFormativo formViewPlanFormativo = new FormPlanFormativo();
-
-
             // Verificar si la ventana no está abierta
-            if (!formViewPlanFormativo.Visible)
+            if (formViewPlanFormativo == null || !formViewPlanFormativo.Visible)
             {
 
                 // Crear una nueva instancia del formulario FormPlanFormativo

@@ -384,9 +384,15 @@ namespace IxroRex
                                 /* BANNER */
                                 string bannerPath = "img/logo_" + software_type_principal + ".png";
                                 string nombreBannerDefault = "logo_default.png";
+                                // Without the product's banner the fallback logo is shown, and the
+                                // answer is still read.
+                                if (!File.Exists(bannerPath))
+                                {
+                                    bannerPath = nombreBannerDefault;
+                                }
                                 this.logoProducto.Image = Image.FromFile(bannerPath);
                                 this.logoProducto.Visible = true;
-                                if (File.Exists(nombreBannerDefault))
+                                if (File.Exists(nombreBannerDefault) && bannerPath != nombreBannerDefault)
                                 {
                                     // The current product banner overwrites logo_default.png, but
                                     // only when that file already exists. This way the fallback

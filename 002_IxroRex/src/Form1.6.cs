@@ -159,7 +159,11 @@ namespace IxroRex
                 }
                 catch (Exception ex)
                 {
-                    Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la descarga del launcher: " + ex.Message)));
+                    Invoke(new Action(() =>
+                    {
+                        Console.WriteLine("Se ha producido un error en la descarga del launcher: " + ex.Message);
+                        labelLauncherEstado.Text = Resources.textError + ": " + ex.Message;
+                    }));
                 }
                 updaterDownloadingVersion = false;
             }
@@ -192,7 +196,13 @@ namespace IxroRex
                 }
                 catch (Exception ex)
                 {
-                    Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la descarga del simulador: " + ex.Message)));
+                    Invoke(new Action(() =>
+                    {
+                        Console.WriteLine("Se ha producido un error en la descarga del simulador: " + ex.Message);
+                        titleText.Text = Resources.textError;
+                        descriptionText.Text = Resources.textError + ": " + ex.Message;
+                        labelSimuladorEstado.Text = Resources.textError + ": " + ex.Message;
+                    }));
                 }
                 simulatorDownloadingVersion = false;
             }
@@ -213,17 +223,23 @@ namespace IxroRex
             using (FileStream fileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write))
             {
                 timer.Start();
-                byte[] buffer = new byte[8192];
-                long bytesReceived = 0;
-                int bytesRead;
-                while ((bytesRead = await contentStream.ReadAsync(buffer, 0, buffer.Length)) > 0)
+                try
                 {
-                    await fileStream.WriteAsync(buffer, 0, bytesRead);
-                    bytesReceived += bytesRead;
-                    updateProgress(bytesReceived, totalBytesToReceive);
+                    byte[] buffer = new byte[8192];
+                    long bytesReceived = 0;
+                    int bytesRead;
+                    while ((bytesRead = await contentStream.ReadAsync(buffer, 0, buffer.Length)) > 0)
+                    {
+                        await fileStream.WriteAsync(buffer, 0, bytesRead);
+                        bytesReceived += bytesRead;
+                        updateProgress(bytesReceived, totalBytesToReceive);
+                    }
                 }
-                timer.Stop();
-                timer.Dispose();
+                finally
+                {
+                    timer.Stop();
+                    timer.Dispose();
+                }
             }
 
             File.WriteAllText(markerFile, fileName);

@@ -493,6 +493,11 @@ namespace IxroRex
                                                                     Console.WriteLine("Se ha producido un error al extraer el archivo: " + ex.Message + ex.StackTrace);
                                                                     returnCode = "504";
                                                                     returnMessage = "Se ha producido un error al extraer el archivo";
+                                                                    using (SqliteCommand command = new SqliteCommand("delete from ejercicios where id=@id", connection))
+                                                                    {
+                                                                        command.Parameters.AddWithValue("@id", (int)_ejercicioID);
+                                                                        command.ExecuteNonQuery();
+                                                                    }
                                                                 }
                                                             }
                                                             else
@@ -505,6 +510,12 @@ namespace IxroRex
                                                             Console.WriteLine("Se ha producido un error al descargar el archivo de TM: " + ex.Message+ex.StackTrace);
                                                             returnCode = "502";
                                                             returnMessage = "Se ha producido un error al descargar el archivo de TM";
+                                                            // Sin su archivo de TM el ejercicio se quita de la base de datos, para pedirlo de nuevo en el próximo inicio
+                                                            using (SqliteCommand command = new SqliteCommand("delete from ejercicios where id=@id", connection))
+                                                            {
+                                                                command.Parameters.AddWithValue("@id", (int)_ejercicioID);
+                                                                command.ExecuteNonQuery();
+                                                            }
                                                         }
                                                 }
                                             }
@@ -513,6 +524,11 @@ namespace IxroRex
                                                 Console.WriteLine("Se ha producido un error en el procesado del archivo de TM: " + ex.Message);
                                                 returnCode = "503";
                                                 returnMessage = "Se ha producido un error en el procesado del archivo de TM";
+                                                using (SqliteCommand command = new SqliteCommand("delete from ejercicios where id=@id", connection))
+                                                {
+                                                    command.Parameters.AddWithValue("@id", (int)_ejercicioID);
+                                                    command.ExecuteNonQuery();
+                                                }
                                             }
                                         }
                                     }
@@ -522,6 +538,14 @@ namespace IxroRex
                                 // Here I print the exerciseID, the exerciseName and the exerciseTimestamp
                                 Console.WriteLine($"Exercise ID: {exercise.EXERCISE_ID}, Exercise Name: {exercise.EXERCISE_NAME}, Exercise Timestamp: {exercise.EXERCISE_TIMESTAMP}");
                             }
+                        }
+                        // Un ejercicio sin su archivo de TM, o la negativa de Telematics, deja el plan por instalar
+                        if (returnCode != "0")
+                        {
+                            labelPlanFormativoEstado.Text = returnMessage;
+                            btUpdatePlanFormativo.Enabled = true;
+                            btUpdatePlanFormativo.Text = Resources.textInstalar;
+                            return;
                         }
                         planFormativoProgreso.Value = 100;
                         btUpdatePlanFormativo.Enabled = false;
@@ -537,18 +561,24 @@ namespace IxroRex
                     {
                         Console.WriteLine("No se ha obtenido respuesta de Telematics");
                         labelPlanFormativoEstado.Text = Resources.textServerNotResponded;
+                        btUpdatePlanFormativo.Enabled = true;
+                        btUpdatePlanFormativo.Text = Resources.textInstalar;
                     }
                 }
                 catch (Exception ex)
                 {
                     Console.WriteLine("Se ha producido un error en la conexión con Telematics ex2: "+ex.Message);
                     labelPlanFormativoEstado.Text = Resources.textErrorConnectTelematics2;
+                    btUpdatePlanFormativo.Enabled = true;
+                    btUpdatePlanFormativo.Text = Resources.textInstalar;
                 }
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Se ha producido un error en la conexión con Telematics ex1: " +ex.Message);
                 labelPlanFormativoEstado.Text = Resources.textErrorConnectTelematics1;
+                btUpdatePlanFormativo.Enabled = true;
+                btUpdatePlanFormativo.Text = Resources.textInstalar;
             }
         }
     }

@@ -429,10 +429,18 @@ namespace IxroRex
                                     string nuevaImagenProducto = "img/logo_" + swTypePrincipal + ".png";
                                     string nuevoArchivo = "logo_default.png";
 
+                                    // Sin la imagen del producto se muestra el logo por defecto y se sigue leyendo la respuesta
+                                    if (!File.Exists(nuevaImagenProducto))
+                                    {
+                                        nuevaImagenProducto = nuevoArchivo;
+                                    }
                                     logoProducto.Image = Image.FromFile(nuevaImagenProducto);
                                     logoProducto.Visible = true;
 
-                                    File.Copy(nuevaImagenProducto, nuevoArchivo, true);
+                                    if (nuevaImagenProducto != nuevoArchivo)
+                                    {
+                                        File.Copy(nuevaImagenProducto, nuevoArchivo, true);
+                                    }
                                     
                                     this.lblSerialNumber.Text = "Serial Number: " + serialNumber;
 
@@ -601,60 +609,76 @@ namespace IxroRex
         private async Task VerificarActualizacionUpdater(string url)
         {
             if(updaterDownloadNewVersion ) {
-                this.titleText.Text = "Descargando nueva versión...";
-                this.descriptionText.Text = "La descarga se realizará en segundo plano, puedes seguir usando el simulador";
-                string fileName = jaltalorNet.GetFileNameFromUrl(url);
-                httpClientLauncher = new HttpClient();
-                this.labelLauncherEstado.Text = "Descargando...";
-                Console.WriteLine("Comenzando descarga de una nueva versión");
-
-                Console.WriteLine("Descargando de: " + url);
-                responseLauncher = await httpClientLauncher.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
-                responseLauncher.EnsureSuccessStatusCode();
-
-                long totalBytesToReceive = responseLauncher.Content.Headers.ContentLength ?? -1;
-
-                using (Stream contentStream = await responseLauncher.Content.ReadAsStreamAsync())
-                using (FileStream fileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write))
+                try
                 {
+                    this.titleText.Text = "Descargando nueva versión...";
+                    this.descriptionText.Text = "La descarga se realizará en segundo plano, puedes seguir usando el simulador";
+                    string fileName = jaltalorNet.GetFileNameFromUrl(url);
+                    httpClientLauncher = new HttpClient();
+                    this.labelLauncherEstado.Text = "Descargando...";
+                    Console.WriteLine("Comenzando descarga de una nueva versión");
 
-                    timerLauncher = new Timer(1000);
-                    timerLauncher.Elapsed += launcherTimerElapsed;
-                    timerLauncher.Start();
+                    Console.WriteLine("Descargando de: " + url);
+                    responseLauncher = await httpClientLauncher.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
+                    responseLauncher.EnsureSuccessStatusCode();
 
-                    byte[] buffer = new byte[8192];
-                    long bytesReceived = 0;
+                    long totalBytesToReceive = responseLauncher.Content.Headers.ContentLength ?? -1;
 
-                    updaterDownloadingVersion = true;
-                    int bytesRead;
-
-                    while ((bytesRead = await contentStream.ReadAsync(buffer, 0, buffer.Length)) > 0)
+                    using (Stream contentStream = await responseLauncher.Content.ReadAsStreamAsync())
+                    using (FileStream fileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write))
                     {
-                        await fileStream.WriteAsync(buffer, 0, bytesRead);
-                        bytesReceived += bytesRead;
 
-                        launcherUpdateProgress(bytesReceived, totalBytesToReceive);
+                        timerLauncher = new Timer(1000);
+                        timerLauncher.Elapsed += launcherTimerElapsed;
+                        timerLauncher.Start();
+                        try
+                        {
+                            byte[] buffer = new byte[8192];
+                            long bytesReceived = 0;
+
+                            updaterDownloadingVersion = true;
+                            int bytesRead;
+
+                            while ((bytesRead = await contentStream.ReadAsync(buffer, 0, buffer.Length)) > 0)
+                            {
+                                await fileStream.WriteAsync(buffer, 0, bytesRead);
+                                bytesReceived += bytesRead;
+
+                                launcherUpdateProgress(bytesReceived, totalBytesToReceive);
                        
+                            }
+                        }
+                        finally
+                        {
+                            timerLauncher.Stop();
+                            timerLauncher.Dispose();
+                        }
                     }
 
-                    timerLauncher.Stop();
-                    timerLauncher.Dispose();
+                    updaterDownloadingVersion = false;
+                    Console.WriteLine("Descarga de la nueva versión del launcher finalizada");
+                    this.labelLauncherEstado.Text = "Descarga completada";
+
+                    string nombreArchivo = "newVersionReady.launcher";
+
+                    using (StreamWriter escritor = new StreamWriter(nombreArchivo))
+                    {
+                        string txtArchivo = Path.GetFileName(url);
+                        escritor.Write(txtArchivo);
+                    }
+
+                    this.btnUpdateLauncher.Enabled = true;
+                    this.btnUpdateLauncher.Text = "Instalar nueva versión";
                 }
-
-                updaterDownloadingVersion = false;
-                Console.WriteLine("Descarga de la nueva versión del launcher finalizada");
-                this.labelLauncherEstado.Text = "Descarga completada";
-
-                string nombreArchivo = "newVersionReady.launcher";
-
-                using (StreamWriter escritor = new StreamWriter(nombreArchivo))
+                catch (Exception e)
                 {
-                    string txtArchivo = Path.GetFileName(url);
-                    escritor.Write(txtArchivo);
+                    Console.WriteLine("Se ha producido un error en la descarga del launcher: " + e.Message);
+                    updaterDownloadingVersion = false;
+                    this.titleText.Text = "Se ha producido un error en la descarga de la nueva versión";
+                    this.descriptionText.Text = "Error: " + e.Message;
+                    this.labelLauncherEstado.Text = "Error en la descarga";
+                    return;
                 }
-
-                this.btnUpdateLauncher.Enabled = true;
-                this.btnUpdateLauncher.Text = "Instalar nueva versión";
             }
 
             this.labelLauncherEstado.Text = "Completado";
@@ -665,69 +689,85 @@ namespace IxroRex
         {
             if (simulatorDownloadNewVersion)
             {
-                this.titleText.Text = "Descargando nueva versión...";
-                this.descriptionText.Text = "La descarga se realizará en segundo plano, puedes seguir usando el simulador";
-                this.btnUpdateSimulador.Text = "Descargando...";
-
-                string fileName = jaltalorNet.GetFileNameFromUrl(url);
-                httpClientSimulator = new HttpClient();
-                this.labelSimuladorEstado.Text = "Descargando...";
-                Console.WriteLine("Comenzando descarga de una nueva versión");
-
-                Console.WriteLine("Descargando de: " + url);
-                responseSimulator = await httpClientSimulator.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
-                responseSimulator.EnsureSuccessStatusCode();
-
-                long totalBytesToReceive = responseSimulator.Content.Headers.ContentLength ?? -1;
-
-                using (Stream contentStream = await responseSimulator.Content.ReadAsStreamAsync())
-                using (FileStream fileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write))
+                try
                 {
-                    // de control para actualizar la velocidad de descarga cada segundo
-                    timerSimulator = new Timer(1000);
-                    timerSimulator.Elapsed += simuladorTimerElapsed;
-                    timerSimulator.Start();
+                    this.titleText.Text = "Descargando nueva versión...";
+                    this.descriptionText.Text = "La descarga se realizará en segundo plano, puedes seguir usando el simulador";
+                    this.btnUpdateSimulador.Text = "Descargando...";
 
-                    byte[] buffer = new byte[8192];
-                    long bytesReceived = 0;
+                    string fileName = jaltalorNet.GetFileNameFromUrl(url);
+                    httpClientSimulator = new HttpClient();
+                    this.labelSimuladorEstado.Text = "Descargando...";
+                    Console.WriteLine("Comenzando descarga de una nueva versión");
 
-                    simulatorDownloadingVersion = true;
-                    int bytesRead;
+                    Console.WriteLine("Descargando de: " + url);
+                    responseSimulator = await httpClientSimulator.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
+                    responseSimulator.EnsureSuccessStatusCode();
 
-                    while ((bytesRead = await contentStream.ReadAsync(buffer, 0, buffer.Length)) > 0)
+                    long totalBytesToReceive = responseSimulator.Content.Headers.ContentLength ?? -1;
+
+                    using (Stream contentStream = await responseSimulator.Content.ReadAsStreamAsync())
+                    using (FileStream fileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write))
                     {
-                        await fileStream.WriteAsync(buffer, 0, bytesRead);
-                        bytesReceived += bytesRead;
+                        // de control para actualizar la velocidad de descarga cada segundo
+                        timerSimulator = new Timer(1000);
+                        timerSimulator.Elapsed += simuladorTimerElapsed;
+                        timerSimulator.Start();
+                        try
+                        {
+                            byte[] buffer = new byte[8192];
+                            long bytesReceived = 0;
 
-                        simuladorUpdateProgress(bytesReceived, totalBytesToReceive);
-                        if(!lblStartSim.Visible) {
-                            this.titleText.Text = "Descargando nueva versión...";
-                            this.descriptionText.Text = "La descarga se realizará en segundo plano, puedes seguir usando el simulador";
-                        }
+                            simulatorDownloadingVersion = true;
+                            int bytesRead;
+
+                            while ((bytesRead = await contentStream.ReadAsync(buffer, 0, buffer.Length)) > 0)
+                            {
+                                await fileStream.WriteAsync(buffer, 0, bytesRead);
+                                bytesReceived += bytesRead;
+
+                                simuladorUpdateProgress(bytesReceived, totalBytesToReceive);
+                                if(!lblStartSim.Visible) {
+                                    this.titleText.Text = "Descargando nueva versión...";
+                                    this.descriptionText.Text = "La descarga se realizará en segundo plano, puedes seguir usando el simulador";
+                                }
                        
+                            }
+                        }
+                        finally
+                        {
+                            timerSimulator.Stop();
+                            timerSimulator.Dispose();
+                        }
                     }
 
-                    timerSimulator.Stop();
-                    timerSimulator.Dispose();
+                    simulatorDownloadingVersion = false;
+                    Console.WriteLine("Descarga de la nueva versión del simulador finalizada");
+                    this.labelSimuladorEstado.Text = "Descarga completada";
+
+                    string nombreArchivo = "newVersionReady.simulador";
+
+                    using (StreamWriter escritor = new StreamWriter(nombreArchivo))
+                    {
+                        string txtArchivo = Path.GetFileName(url);
+                        escritor.Write(txtArchivo);
+                    }
+
+                    this.btnUpdateSimulador.Enabled = true;
+                    this.btnUpdateSimulador.Text = "Instalar nueva versión";
+                    this.titleText.Text = "Descarga completada";
+                    this.descriptionText.Text = "La descarga se ha completado, la nueva versión ya puede ser instalada";
                 }
-
-                simulatorDownloadingVersion = false;
-                Console.WriteLine("Descarga de la nueva versión del simulador finalizada");
-                this.labelSimuladorEstado.Text = "Descarga completada";
-
-                string nombreArchivo = "newVersionReady.simulador";
-
-                using (StreamWriter escritor = new StreamWriter(nombreArchivo))
+                catch (Exception e)
                 {
-                    string txtArchivo = Path.GetFileName(url);
-                    escritor.Write(txtArchivo);
+                    Console.WriteLine("Se ha producido un error en la descarga del simulador: " + e.Message);
+                    simulatorDownloadingVersion = false;
+                    this.titleText.Text = "Se ha producido un error en la descarga de la nueva versión";
+                    this.descriptionText.Text = "Error: " + e.Message;
+                    this.labelSimuladorEstado.Text = "Error en la descarga";
+                    this.btnUpdateSimulador.Text = "Error en la descarga";
+                    return;
                 }
-
-                this.btnUpdateSimulador.Enabled = true;
-                this.btnUpdateSimulador.Text = "Instalar nueva versión";
-                this.titleText.Text = "Descarga completada";
-                this.descriptionText.Text = "La descarga se ha completado, la nueva versión ya puede ser instalada";
-
             }
 
             this.labelSimuladorEstado.Text = "Completado";
@@ -787,7 +827,7 @@ namespace IxroRex
                                     throw new IOException("La entrada del archivo comprimido queda fuera de la carpeta de destino: " + entry.FullName);
                                 }
 
-                                if (entry.Length == 0)
+                                if (entry.Name == "")
                                 {
                                     Directory.CreateDirectory(entryDestinationPath);
                                 }
@@ -1096,6 +1136,20 @@ namespace IxroRex
                             }
                         }
                     }
+
+                    // Una instalación que no termina se avisa, y el botón permite volver a intentarlo
+                    if (!continueApplication)
+                    {
+                        this.titleText.Invoke(new Action(() =>
+                        {
+                            this.titleText.Text = "Error";
+                            this.descriptionText.Text = "Se ha producido un error al instalar la nueva versión del simulador";
+                            this.labelSimuladorEstado.Text = "Error";
+                            this.btnUpdateSimulador.Enabled = true;
+                            this.btnUpdateSimulador.Text = "Instalar nueva versión";
+                        }));
+                    }
+                    simulatorInstallingVersion = false;
                 });
             }
             catch (Exception ex)
@@ -1300,7 +1354,7 @@ namespace IxroRex
                 versionDLProgress.Text = progressText;
             }
 
-            double percentage = (double)bytesReceived / totalBytesToReceive * 100;
+            double percentage = totalBytesToReceive > 0 ? (double)bytesReceived / totalBytesToReceive * 100 : 0;
 
             if (versionDLPorcentaje.InvokeRequired)
             {
@@ -1348,7 +1402,7 @@ namespace IxroRex
                 launcherDLProgress.Text = progressText;
             }
 
-            double percentage = (double)bytesReceived / totalBytesToReceive * 100;
+            double percentage = totalBytesToReceive > 0 ? (double)bytesReceived / totalBytesToReceive * 100 : 0;
 
             if (launcherDLPorcentaje.InvokeRequired)
             {

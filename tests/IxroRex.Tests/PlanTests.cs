@@ -36,7 +36,7 @@ namespace IxroRex.Tests
         private static Form1 InstallPlan(Form1 form)
         {
             form.Find<Button>("btUpdatePlanFormativo").PerformClick();
-            UI.Until(() => !form.Find<Button>("btUpdatePlanFormativo").Enabled && form.Text("labelPlanFormativoEstado") != "Instalando"
+            UI.Until(() => form.Text("labelPlanFormativoEstado") != "Instalando"
                 && !form.Text("labelPlanFormativoEstado").StartsWith("Verific") && !form.Text("labelPlanFormativoEstado").StartsWith("Descargando")
                 && !form.Text("labelPlanFormativoEstado").StartsWith("Actualizando") && !form.Text("labelPlanFormativoEstado").StartsWith("Esperando")
                 && !form.Text("labelPlanFormativoEstado").StartsWith("Respuesta") && !form.Text("labelPlanFormativoEstado").StartsWith("Leyendo")
@@ -52,6 +52,7 @@ namespace IxroRex.Tests
                 var form = InstallPlan(StartForm1());
 
                 Assert.Equal("Se ha actualizado todos los ejercicios con su última versión aprobada: 3", form.Text("labelPlanFormativoEstado"));
+                Assert.False(form.Find<Button>("btUpdatePlanFormativo").Enabled);
                 Assert.Equal(new[] { "1|Conducción básica", "2|Conducción eficiente" }, Query(install, "select id, nombre from cursos order by id"));
                 Assert.Equal(new[] { "101|Ejercicio 101|1760000000", "102|Marcha atrás|1760003600", "201|Autopista|1760007200", "202|Test teórico|1760010800" },
                     Query(install, "select id, nombre, timestamp from ejercicios order by id"));
@@ -81,8 +82,9 @@ namespace IxroRex.Tests
 
                 var form = InstallPlan(StartForm1());
 
-                // 101 is one hour behind the server and 102 two: both are taken as up to date.
-                Assert.Equal(new[] { "101|Ejercicio 101|1759996400", "102|Ejercicio 102|1759996400", "201|Autopista|1760007200" },
+                // 101 is one hour behind the server and 102 two: both are taken as up to date. 201,
+                // without its TM file, is taken out, so that the next start asks for it again.
+                Assert.Equal(new[] { "101|Ejercicio 101|1759996400", "102|Ejercicio 102|1759996400" },
                     Query(install, "select id, nombre, timestamp from ejercicios where id < 202 order by id"));
                 Assert.False(File.Exists(TrainingManager(install, "102.zip")));
                 foreach (string file in new[] { "201.zip", "201.hash", "201.timestamp" })
@@ -90,7 +92,9 @@ namespace IxroRex.Tests
                     Assert.False(File.Exists(TrainingManager(install, file)), file);
                 }
                 Assert.Contains("Se ha producido un error al descargar el archivo de TM", form.Log());
-                Assert.Equal("Se ha actualizado todos los ejercicios con su última versión aprobada: 2", form.Text("labelPlanFormativoEstado"));
+                Assert.Equal("Se ha producido un error al descargar el archivo de TM", form.Text("labelPlanFormativoEstado"));
+                Assert.True(File.Exists("updateFormativePlan.json"));
+                Assert.True(form.Find<Button>("btUpdatePlanFormativo").Enabled);
             }
         }
 
@@ -102,6 +106,8 @@ namespace IxroRex.Tests
                 var form = InstallPlan(StartForm1());
 
                 Assert.Equal("No hay respuesta por parte del servidor, se usarán los datos en caché", form.Text("labelPlanFormativoEstado"));
+                Assert.True(form.Find<Button>("btUpdatePlanFormativo").Enabled);
+                Assert.Equal("Instalar", form.Text("btUpdatePlanFormativo"));
                 Assert.Equal(new[] { "101", "102", "901" }, Query(install, "select id from ejercicios order by id"));
             }
         }

@@ -125,6 +125,20 @@ namespace IxroRex.Tests
         }
 
         [Fact]
+        public void Form1SlimReadsTheAnswerWithoutTheProductsBanner()
+        {
+            // There is no img/logo_2.png.
+            using (var install = new Install(catalog: c => c.Replace("\"sw_typePrincipal\": \"1\"", "\"sw_typePrincipal\": \"2\"").Replace("\"version\": \"1.0.0\"", "\"version\": \"1.1.0\"")))
+            {
+                var form = UI.Start<Form1Slim>(f => f.Text("lblSerialNumber") != "   " || f.Log().Contains("error al recibir respuesta de SFM"));
+
+                Assert.Equal("Serial Number: SN-CAM-0001", form.Text("lblSerialNumber"));
+                Assert.Equal("Nueva versión: 1.1.0", form.Text("lblSimuladorNewVersion"));
+                Assert.True(form.Find<PictureBox>("logoProducto").Visible);
+            }
+        }
+
+        [Fact]
         public void Form1SlimStartsUpOnTheScreenItIsGiven()
         {
             using (var install = new Install(settings: "<add key=\"launcherScreenMode\" value=\"manual\" /><add key=\"launcherScreenPos\" value=\"0\" />"))

@@ -64,6 +64,41 @@ namespace IxroRex.Tests
         }
 
         [Fact]
+        public void DownloadsWithoutALengthFinishInBothWindows()
+        {
+            foreach (bool slim in new[] { false, true })
+            {
+                using (var install = new Install(catalog: NewerVersions, launcherBuild: AppDomain.CurrentDomain.BaseDirectory, serverArgs: "--no-length"))
+                {
+                    Form form = slim ? UI.Start<Form1Slim>(f => true) : UI.Start<Form1>(f => true);
+                    UI.Until(() => File.Exists("newVersionReady.launcher") && File.Exists("newVersionReady.simulador"));
+
+                    Assert.Equal(new FileInfo(Path.Combine(install.Dir, "files", "Simescar_1.1.0.zip")).Length, new FileInfo("Simescar_1.1.0.zip").Length);
+                    Assert.Equal("0.00%", form.Text("versionDLPorcentaje"));
+                }
+            }
+        }
+
+        [Fact]
+        public void AFailedDownloadIsSaidInBothWindows()
+        {
+            // No launcher zip is served, and the simulator zip is taken away: both downloads get a 404.
+            foreach (bool slim in new[] { false, true })
+            {
+                using (var install = new Install(catalog: NewerVersions))
+                {
+                    File.Delete(Path.Combine(install.Dir, "files", "Simescar_1.1.0.zip"));
+                    Form form = slim ? UI.Start<Form1Slim>(f => true) : UI.Start<Form1>(f => true);
+                    UI.Until(() => form.Text("labelLauncherEstado").StartsWith("Error") && form.Text("labelSimuladorEstado").StartsWith("Error"));
+
+                    Assert.Contains("404", form.Text("descriptionText"));
+                    Assert.False((bool)form.Field("simulatorDownloadingVersion"));
+                    Assert.Empty(Directory.GetFiles(".", "newVersionReady.*"));
+                }
+            }
+        }
+
+        [Fact]
         public void NothingIsDownloadedWhenVersionsAreEqualOrDownloadsAreOff()
         {
             foreach (var catalog in new Func<string, string>[] { c => c, c => NewerVersions(c).Replace("\"download\": true", "\"download\": false") })
@@ -149,12 +184,25 @@ namespace IxroRex.Tests
                 File.WriteAllText("Simescar_1.1.0.zip", "no es un zip");
                 File.WriteAllText("newVersionReady.simulador", "Simescar_1.1.0.zip");
 
-                var form = UI.Start<Form1>(f => f.Text("titleText") == "Nueva versión lista");
+                Form form = UI.Start<Form1>(f => f.Text("titleText") == "Nueva versión lista");
                 form.Find<Button>("btnUpdateSimulador").PerformClick();
                 UI.Until(() => form.Log().Contains("Se ha producido un error en el proceso de descompresión"));
 
+                // The user is told, may try again, and may close the window.
+                UI.Until(() => form.Text("titleText") == "Error");
                 Assert.Equal("1.0.0", jaltalorSW.getSimVersionInstalled(install.SimulatorDir));
-                Assert.Equal("Instalando nueva versión del ejercicio.", form.Text("labelSimuladorEstado"));
+                Assert.Equal("Ha ocurrido un error al instalar la nueva versión del ejercicio.", form.Text("descriptionText"));
+                Assert.Equal("Error", form.Text("labelSimuladorEstado"));
+                Assert.True(form.Find<Button>("btnUpdateSimulador").Enabled);
+                Assert.Equal("Instalar nueva versión del ejercicio", form.Text("btnUpdateSimulador"));
+                Assert.False((bool)form.Field("simulatorInstallingVersion"));
+                form.Dispose();
+
+                // Form1Slim installs the ready simulator at its start.
+                form = UI.Start<Form1Slim>(f => f.Text("titleText") == "Error");
+                Assert.Contains("Se ha producido un error en el proceso de descompresión", form.Log());
+                Assert.True(form.Find<Button>("btnUpdateSimulador").Enabled);
+                Assert.False((bool)form.Field("simulatorInstallingVersion"));
             }
         }
         [Fact]

@@ -204,6 +204,15 @@ namespace IxroRex.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Ha ocurrido un error al instalar la nueva versión del ejercicio..
+        /// </summary>
+        internal static string ErrorInstallingNewVersion {
+            get {
+                return ResourceManager.GetString("ErrorInstallingNewVersion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Tu versión.
         /// </summary>
         internal static string installedVersion {
