@@ -133,7 +133,8 @@ namespace IxroRex.Tests
                 var form = new Form1();
                 form.Show();
                 // UpdateUpdater clears the folder, copies TempUpdate's files in and writes Update.bat.
-                UI.Until(() => File.Exists(Path.Combine("TempUpdate", "Update.bat")));
+                string bat = Path.Combine("TempUpdate", "Update.bat");
+                UI.Until(() => File.Exists(bat) && File.ReadAllText(bat).Contains("rd /s /q"));
                 UI.Until(() => File.Exists("nuevo.txt"));
 
                 Assert.False(File.Exists("viejo.txt"));
@@ -141,7 +142,7 @@ namespace IxroRex.Tests
                 Assert.False(File.Exists("newVersionReady.launcher"));
                 Assert.True(File.Exists("config.local.xml"));
                 Assert.True(File.Exists(Path.Combine("TempUpdate", "nuevo.txt")));
-                Assert.Contains("taskkill /f /im UpdateUpdater.exe", File.ReadAllText(Path.Combine("TempUpdate", "Update.bat")));
+                Assert.Contains("taskkill /f /im UpdateUpdater.exe", File.ReadAllText(bat));
             }
         }
 
