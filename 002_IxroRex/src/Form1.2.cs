@@ -54,11 +54,11 @@ namespace IxroRex
                 Console.WriteLine("Descomprimiendo archivo de la nueva versión del simulador...");
 
              
-				((Control)titleText).Text = Resources.TitleInstallingNewVersion;
-                ((Control)descriptionText).Text = Resources.DescriptionInstallingNewVersion;
-				((Control)labelSimuladorEstado).Text = Resources.SimulatorInstallingNewVersion;
-				((Control)btnUpdateSimulador).Enabled = false;
-                ((Control)btnUpdateSimulador).Text = Resources.textPleaseWait;
+				titleText.Text = Resources.TitleInstallingNewVersion;
+                descriptionText.Text = Resources.DescriptionInstallingNewVersion;
+				labelSimuladorEstado.Text = Resources.SimulatorInstallingNewVersion;
+				btnUpdateSimulador.Enabled = false;
+                btnUpdateSimulador.Text = Resources.textPleaseWait;
 
                 Task.Run(() =>
                 {
@@ -118,8 +118,8 @@ namespace IxroRex
 
                               
                                 int progressPercentage = (int)((totalBytesExtracted * 100) / totalSize);
-                                ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text =  progressPercentage + "%"));
-                                ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = progressPercentage));
+                                versionDLPorcentaje.Invoke(new Action(() => versionDLPorcentaje.Text =  progressPercentage + "%"));
+                                versionProgreso.Invoke(new Action(() => versionProgreso.Value = progressPercentage));
 
                         
 
@@ -128,7 +128,7 @@ namespace IxroRex
                     }
                     catch (Exception ex)
                     {
-                        ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error en el proceso de descompresión: " + ex.Message)));
+                        versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Se ha producido un error en el proceso de descompresión: " + ex.Message)));
                         continueApplication = false;
                     }
 
@@ -137,9 +137,9 @@ namespace IxroRex
 
 
                         // Actualización de la UI
-                        ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text = "100%"));
-                        ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = 100));
-                        ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Descompresión completa.")));
+                        versionDLPorcentaje.Invoke(new Action(() => versionDLPorcentaje.Text = "100%"));
+                        versionProgreso.Invoke(new Action(() => versionProgreso.Value = 100));
+                        versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Descompresión completa.")));
 
 
 
@@ -160,10 +160,10 @@ namespace IxroRex
 
                         try
                         {
-							((Control)labelSimuladorEstado).Invoke(new Action(() => ((Control)labelSimuladorEstado).Text = Resources.textCopyConfigurationFiles));
+							labelSimuladorEstado.Invoke(new Action(() => labelSimuladorEstado.Text = Resources.textCopyConfigurationFiles));
 
-                            ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text = "0%"));
-                            ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = 0));
+                            versionDLPorcentaje.Invoke(new Action(() => versionDLPorcentaje.Text = "0%"));
+                            versionProgreso.Invoke(new Action(() => versionProgreso.Value = 0));
 
                             //Borramos los Final Batch del directorio de la nueva versión
                             string[] finalBatchFilesDelete = Directory.GetFiles(sourceRoute2, "FinalBatch*.bat");
@@ -172,8 +172,8 @@ namespace IxroRex
                                 File.Delete(finalBatchFile);
                             }
 
-                            ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text = "20%"));
-                            ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = 20));
+                            versionDLPorcentaje.Invoke(new Action(() => versionDLPorcentaje.Text = "20%"));
+                            versionProgreso.Invoke(new Action(() => versionProgreso.Value = 20));
 
                             //Copiamos los Final Batch al directorio de la nueva versión
                             string[] finalBatchFiles = Directory.GetFiles(sourceRoute, "FinalBatch*.bat");
@@ -188,7 +188,7 @@ namespace IxroRex
                         }
                         catch (Exception ex)
                         {
-                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de los FinalBatch: " + ex.Message)));
+                            versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de los FinalBatch: " + ex.Message)));
                             continueApplication = false;
                         }
 
@@ -198,7 +198,7 @@ namespace IxroRex
                             try
                             {
                                 //Copiamos los 3DOF al directorio de la nueva versión
-                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Copiando archivos de configuración de 3DOF")));
+                                versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Copiando archivos de configuración de 3DOF")));
                                 string[] archivos3DOFCOnfig = Directory.GetFiles(sourceRoute, "JALTALOR3DOFConfig*.ini");
                                 foreach (string archivo3DOFCOnfigOrigen in archivos3DOFCOnfig)
                                 {
@@ -207,14 +207,14 @@ namespace IxroRex
                                     File.Copy(archivo3DOFCOnfigOrigen, destinationFile, true);
                                 }
 
-                                ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text = "40%"));
-                                ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = 40));
+                                versionDLPorcentaje.Invoke(new Action(() => versionDLPorcentaje.Text = "40%"));
+                                versionProgreso.Invoke(new Action(() => versionProgreso.Value = 40));
 
 
                             }
                             catch (Exception ex)
                             {
-                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de los 3DOF: " + ex.Message)));
+                                versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de los 3DOF: " + ex.Message)));
                                 continueApplication = false;
                             }
 
@@ -224,7 +224,7 @@ namespace IxroRex
                                 {
 
                                     //Copiamos las configuraciones de Babel al directorio de la nueva versión
-                                    ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Copiando archivos de configuración de Babel")));
+                                    versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Copiando archivos de configuración de Babel")));
                                     string[] archivoBabelConfig = Directory.GetFiles(sourceRoute, "JALTALORBabelConfig*.ini");
                                     foreach (string archivoBabelConfigOrigen in archivoBabelConfig)
                                     {
@@ -233,13 +233,13 @@ namespace IxroRex
                                         File.Copy(archivoBabelConfigOrigen, destinationFile, true);
                                     }
 
-                                    ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text = "60%"));
-                                    ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = 60));
+                                    versionDLPorcentaje.Invoke(new Action(() => versionDLPorcentaje.Text = "60%"));
+                                    versionProgreso.Invoke(new Action(() => versionProgreso.Value = 60));
 
                                 }
                                 catch (Exception ex)
                                 {
-                                    ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de los Babel: " + ex.Message)));
+                                    versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de los Babel: " + ex.Message)));
                                     continueApplication = false;
                                 }
 
@@ -250,7 +250,7 @@ namespace IxroRex
 
 
                                         //Copiamos el archivo de configuración de la versión anterior al directorio de la nueva versión
-                                        ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Copiando otros archivos de configuración...")));
+                                        versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Copiando otros archivos de configuración...")));
 
 
                                         string[] otherConfigFiles =
@@ -269,13 +269,13 @@ namespace IxroRex
                                                 File.Copy(configFile, destinationFile, true);
                                             }
                                         }
-                                        ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text = "80%"));
-                                        ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = 80));
+                                        versionDLPorcentaje.Invoke(new Action(() => versionDLPorcentaje.Text = "80%"));
+                                        versionProgreso.Invoke(new Action(() => versionProgreso.Value = 80));
 
                                     }
                                     catch (Exception ex)
                                     {
-                                        ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de otros archivos: " + ex.Message)));
+                                        versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de otros archivos: " + ex.Message)));
                                         continueApplication = false;
                                     }
 
@@ -287,19 +287,19 @@ namespace IxroRex
                                         //Copiamos los ejercicios de Training Manager al directorio de la nueva versión
                                         try
                                         {
-                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Copiando ejercicios de Training Manager")));
+                                            versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Copiando ejercicios de Training Manager")));
                                             Directory.CreateDirectory(destinRoute2);
                                             DirectoryCopy(originRoute, destinRoute2, true);
 
-                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => ((Control)versionDLPorcentaje).Text = "100%"));
-                                            ((Control)versionProgreso).Invoke(new Action(() => versionProgreso!.Value = 100));
-                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Copia de archivos completada")));
+                                            versionDLPorcentaje.Invoke(new Action(() => versionDLPorcentaje.Text = "100%"));
+                                            versionProgreso.Invoke(new Action(() => versionProgreso.Value = 100));
+                                            versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Copia de archivos completada")));
                                             simulatorInstallingVersion = false;
 
                                         }
                                         catch (Exception ex)
                                         {
-                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de los archivos de TM: " + ex.Message)));
+                                            versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Se ha producido un error en la copia de los archivos de TM: " + ex.Message)));
                                             continueApplication = false;
 
                                         }
@@ -322,17 +322,17 @@ namespace IxroRex
                                                 if (Directory.Exists(sourcePath))
                                                 {
                                                     Directory.Move(sourcePath, destinationPath);
-                                                    ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta se ha renombrado correctamente")));
+                                                    versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("La carpeta se ha renombrado correctamente")));
                                                 }
                                                 else
                                                 {
 
-                                                    ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta no existe")));
+                                                    versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("La carpeta no existe")));
                                                 }
                                             }
                                             catch (Exception ex)
                                             {
-                                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error al mover la carpeta de la versión actual: " + ex.Message)));
+                                                versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Se ha producido un error al mover la carpeta de la versión actual: " + ex.Message)));
                                                 continueApplication = false;
 
                                             }
@@ -350,20 +350,20 @@ namespace IxroRex
                                                         // Verificar si la carpeta de destino existe y borrarla para poder renombrar la otra
                                                         if (Directory.Exists(destinationPath2))
                                                         {
-                                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta de destino ya existe.Se reemplazará con la nueva carpeta")));
+                                                            versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("La carpeta de destino ya existe.Se reemplazará con la nueva carpeta")));
                                                             Directory.Delete(destinationPath2, true);
                                                         }
                                                         Directory.Move(sourcePath2, destinationPath2);
-                                                        ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta se ha movido correctamente")));
+                                                        versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("La carpeta se ha movido correctamente")));
                                                     }
                                                     else
                                                     {
-                                                        ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta de origen no existe")));
+                                                        versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("La carpeta de origen no existe")));
                                                     }
                                                 }
                                                 catch (Exception ex)
                                                 {
-                                                    ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error al mover la versión nueva: " + ex.Message)));
+                                                    versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Se ha producido un error al mover la versión nueva: " + ex.Message)));
                                                     continueApplication = false;
 
                                                 }
@@ -382,17 +382,17 @@ namespace IxroRex
                                                         {
                                                             // Eliminar la carpeta y su contenido
                                                             Directory.Delete(launcherFolderOldVersion, true);
-                                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta y su contenido se han eliminado correctamente")));
+                                                            versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("La carpeta y su contenido se han eliminado correctamente")));
                                                         }
                                                         else
                                                         {
-                                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta a eliminar no existe")));
+                                                            versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("La carpeta a eliminar no existe")));
 
                                                         }
                                                     }
                                                     catch (Exception ex)
                                                     {
-                                                        ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error al borrar la versión anterior: " + ex.Message)));
+                                                        versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Se ha producido un error al borrar la versión anterior: " + ex.Message)));
                                                         continueApplication = false;
 
                                                     }
@@ -411,11 +411,11 @@ namespace IxroRex
                                                             {
                                                                 // Eliminar la carpeta y su contenido
                                                                 Directory.Delete(launcherFolder, true);
-                                                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta y su contenido se han eliminado correctamente")));
+                                                                versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("La carpeta y su contenido se han eliminado correctamente")));
                                                             }
                                                             else
                                                             {
-                                                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("La carpeta a eliminar no existe")));
+                                                                versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("La carpeta a eliminar no existe")));
 
                                                             }
 
@@ -429,12 +429,12 @@ namespace IxroRex
                                                             {
                                                                 // Eliminar el archivo
                                                                 File.Delete(filePathToDelete);
-                                                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("El archivo comprimido de la instalación se ha borrado correctamente")));
+                                                                versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("El archivo comprimido de la instalación se ha borrado correctamente")));
                                                             }
                                                             else
                                                             {
                                                                 Console.WriteLine("El archivo comprimido de la instalación no .");
-                                                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("El archivo comprimido de la instalación no existe")));
+                                                                versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("El archivo comprimido de la instalación no existe")));
 
                                                             }
 
@@ -448,11 +448,11 @@ namespace IxroRex
                                                             {
                                                                 // Eliminar el archivo
                                                                 File.Delete(fileReadyPath);
-                                                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("El archivo newVersionReady.simulador se ha borrado correctamente.")));
+                                                                versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("El archivo newVersionReady.simulador se ha borrado correctamente.")));
                                                             }
                                                             else
                                                             {
-                                                                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("El archivo newVersionReady.simulador no existe")));
+                                                                versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("El archivo newVersionReady.simulador no existe")));
 
                                                             }
 
@@ -460,7 +460,7 @@ namespace IxroRex
                                                         }
                                                         catch (Exception ex)
                                                         {
-                                                            ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error al eliminar los recursos de la nueva versión: " + ex.Message)));
+                                                            versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Se ha producido un error al eliminar los recursos de la nueva versión: " + ex.Message)));
                                                             continueApplication = false;
 
                                                         }
@@ -468,12 +468,12 @@ namespace IxroRex
 
                                                         if (continueApplication)
                                                         {
-                                                            ((Control)lblSimuladorNewVersion).Invoke(new Action(() => ((Control)lblSimuladorNewVersion).Text = ""));
-                                                            ((Control)lblSimuladorVersion).Invoke(new Action(() => ((Control)lblSimuladorVersion).Text = Resources.installedVersion + ": " + simulator_new_version));
-						                                    ((Control)labelSimuladorEstado).Invoke(new Action(() => ((Control)labelSimuladorEstado).Text = Resources.textCompleted));
+                                                            lblSimuladorNewVersion.Invoke(new Action(() => lblSimuladorNewVersion.Text = ""));
+                                                            lblSimuladorVersion.Invoke(new Action(() => lblSimuladorVersion.Text = Resources.installedVersion + ": " + simulator_new_version));
+						                                    labelSimuladorEstado.Invoke(new Action(() => labelSimuladorEstado.Text = Resources.textCompleted));
 						                                    
-                                                            ((Control)btnUpdateSimulador).Invoke(new Action(() => ((Control)btnUpdateSimulador).Text = Resources.textVersionUpdated));
-                                                            ((Control)btnUpdateSimulador).Invoke(new Action(() => ((Control)btnUpdateSimulador).Enabled = false));
+                                                            btnUpdateSimulador.Invoke(new Action(() => btnUpdateSimulador.Text = Resources.textVersionUpdated));
+                                                            btnUpdateSimulador.Invoke(new Action(() => btnUpdateSimulador.Enabled = false));
 
 
                                                             startSimulator();
@@ -492,7 +492,7 @@ namespace IxroRex
                     // Una instalación que no termina se avisa, y el botón permite volver a intentarlo
                     if (!continueApplication)
                     {
-                        ((Control)titleText).Invoke(new Action(() =>
+                        titleText.Invoke(new Action(() =>
                         {
                             titleText.Text = Resources.textError;
                             descriptionText.Text = Resources.ErrorInstallingNewVersion;
@@ -506,7 +506,7 @@ namespace IxroRex
             }
             catch (Exception ex)
             {
-                ((Control)versionDLPorcentaje).Invoke(new Action(() => Console.WriteLine("Se ha producido un error al instalar la versión: " + ex.Message)));
+                versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("Se ha producido un error al instalar la versión: " + ex.Message)));
             }
         }
 
@@ -514,8 +514,8 @@ namespace IxroRex
         public void installLauncherNewVersion() 
         {
 
-			((Control)titleText).Text = Resources.TitleInstallingUpdate;
-			((Control)descriptionText).Text = Resources.DescriptionInstallingUpdate;
+			titleText.Text = Resources.TitleInstallingUpdate;
+			descriptionText.Text = Resources.DescriptionInstallingUpdate;
 
 
 			try
@@ -768,32 +768,32 @@ namespace IxroRex
             }
 
             // Update the label using Invoke to marshal the UI update to the main thread
-            if (((Control)versionDLProgress).InvokeRequired)
+            if (versionDLProgress.InvokeRequired)
             {
-                ((Control)versionDLProgress).Invoke(new MethodInvoker(() =>
+                versionDLProgress.Invoke(new MethodInvoker(() =>
                 {
-                    ((Control)versionDLProgress).Text = progressText;
+                    versionDLProgress.Text = progressText;
                 }));
             }
             else
             {
-                ((Control)versionDLProgress).Text = progressText;
+                versionDLProgress.Text = progressText;
             }
 
             // Calculate the percentage and update the percentage label
             double percentage = totalBytesToReceive > 0 ? ((double)bytesReceived / totalBytesToReceive) * 100 : 0;
-            if (((Control)versionDLPorcentaje).InvokeRequired)
+            if (versionDLPorcentaje.InvokeRequired)
             {
-                ((Control)versionDLPorcentaje).Invoke(new MethodInvoker(() =>
+                versionDLPorcentaje.Invoke(new MethodInvoker(() =>
                 {
-                    ((Control)versionDLPorcentaje).Text = $"{percentage:F2}%";
-                    versionProgreso!.Value = (int)percentage;
+                    versionDLPorcentaje.Text = $"{percentage:F2}%";
+                    versionProgreso.Value = (int)percentage;
                 }));
             }
             else
             {
-                ((Control)versionDLPorcentaje).Text = $"{percentage:F2}%";
-                versionProgreso!.Value = (int)percentage;
+                versionDLPorcentaje.Text = $"{percentage:F2}%";
+                versionProgreso.Value = (int)percentage;
             }
         }
 
@@ -826,31 +826,31 @@ namespace IxroRex
             }
 
             // Update the label using Invoke to marshal the UI update to the main thread
-            if (((Control)launcherDLProgress).InvokeRequired)
+            if (launcherDLProgress.InvokeRequired)
             {
-                ((Control)launcherDLProgress).Invoke(new MethodInvoker(() =>
+                launcherDLProgress.Invoke(new MethodInvoker(() =>
                 {
-                    ((Control)launcherDLProgress).Text = progressText;
+                    launcherDLProgress.Text = progressText;
                 }));
             }
             else
             {
-                ((Control)launcherDLProgress).Text = progressText;
+                launcherDLProgress.Text = progressText;
             }
 
             // Calculate the percentage and update the percentage label
             double percentage = totalBytesToReceive > 0 ? ((double)bytesReceived / totalBytesToReceive) * 100 : 0;
-            if (((Control)launcherDLPorcentaje).InvokeRequired)
+            if (launcherDLPorcentaje.InvokeRequired)
             {
-                ((Control)launcherDLPorcentaje).Invoke(new MethodInvoker(() =>
+                launcherDLPorcentaje.Invoke(new MethodInvoker(() =>
                 {
-                    ((Control)launcherDLPorcentaje).Text = $"{percentage:F2}%";
+                    launcherDLPorcentaje.Text = $"{percentage:F2}%";
                     launcherProgreso.Value = (int)percentage;
                 }));
             }
             else
             {
-                ((Control)launcherDLPorcentaje).Text = $"{percentage:F2}%";
+                launcherDLPorcentaje.Text = $"{percentage:F2}%";
                 launcherProgreso.Value = (int)percentage;
             }
         }
@@ -875,18 +875,18 @@ namespace IxroRex
 
 
             // Update the label using Invoke to marshal the UI update to the main thread
-            if (((Control)versionDLSpeed).InvokeRequired)
+            if (versionDLSpeed.InvokeRequired)
             {
-                ((Control)versionDLSpeed).Invoke(new MethodInvoker(() =>
+                versionDLSpeed.Invoke(new MethodInvoker(() =>
                 {
-                    ((Control)versionDLSpeed).Text = formattedSpeed;
+                    versionDLSpeed.Text = formattedSpeed;
                 }));
 
 
             }
             else
             {
-                ((Control)versionDLSpeed).Text = formattedSpeed;
+                versionDLSpeed.Text = formattedSpeed;
 
             }
         }
@@ -911,18 +911,18 @@ namespace IxroRex
 
 
             // Update the label using Invoke to marshal the UI update to the main thread
-            if (((Control)launcherDLSpeed).InvokeRequired)
+            if (launcherDLSpeed.InvokeRequired)
             {
-                ((Control)launcherDLSpeed).Invoke(new MethodInvoker(() =>
+                launcherDLSpeed.Invoke(new MethodInvoker(() =>
                 {
-                    ((Control)launcherDLSpeed).Text = formattedSpeed;
+                    launcherDLSpeed.Text = formattedSpeed;
                 }));
 
 
             }
             else
             {
-                ((Control)launcherDLSpeed).Text = formattedSpeed;
+                launcherDLSpeed.Text = formattedSpeed;
 
             }
         }

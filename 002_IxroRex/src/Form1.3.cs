@@ -350,7 +350,7 @@ namespace IxroRex
                 // Libera la captura del ratón
                 ReleaseCapture();
                 // Envia un mensaje al sistema operativo para mover la ventana
-                SendMessage(Handle, WM_NCLBUTTONDOWN, 2, 0);
+                SendMessage(Handle, WM_NCLBUTTONDOWN, HT_CAPTION, 0);
             }
         }
 

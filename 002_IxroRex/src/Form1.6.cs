@@ -17,6 +17,7 @@ namespace IxroRex
         public static extern bool ReleaseCapture();
 
         private const int WM_NCLBUTTONDOWN = 0xA1;
+        private const int HT_CAPTION = 0x2;
 
         private System.ComponentModel.IContainer components = null;
 

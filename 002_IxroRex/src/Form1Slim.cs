@@ -128,7 +128,7 @@ namespace IxroRex
         public Form1Slim()
         {
             InitializeComponent();
-            TextBoxStreamWriterSlim _writer = new TextBoxStreamWriterSlim(textBoxProgreso);
+            _writer = new TextBoxStreamWriterSlim(textBoxProgreso);
             Console.SetOut(_writer);
             Console.WriteLine("Iniciando aplicación...");
             string xmlFilePath = "config.xml";
@@ -182,7 +182,7 @@ namespace IxroRex
             Screen[] screens = Screen.AllScreens;
             Screen[] sortedScreens = screens.OrderBy(screen => screen.WorkingArea.Left).ToArray();
 
-            if ((String)appSettings["launcherScreenMode"] == "auto")
+            if (appSettings["launcherScreenMode"] == "auto")
             {
                 if (sortedScreens.Length > 2)
                 {
@@ -240,7 +240,7 @@ namespace IxroRex
             string launcherFilePath = "newVersionReady.launcher";
             string simuladorFilePath = "newVersionReady.simulador";
 
-            if ((string)appSettings["debug"] == "true")
+            if (appSettings["debug"] == "true")
             {
                 textBoxProgreso.Visible = true;
             }
@@ -799,7 +799,6 @@ namespace IxroRex
                     string entryDestinationPath;
                     byte[] bufer;
                     int leidos;
-                    Exception ex;
 
                     try
                     {
