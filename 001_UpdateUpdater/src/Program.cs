@@ -47,23 +47,23 @@ namespace UpdateUpdater
 			}
 
 			// Delete all directories except TempUpdate and UpdateUpdater.exe
-			foreach (var system in directoryInfo.GetFileSystemInfos())
+			foreach (var entry in directoryInfo.GetFileSystemInfos())
 			{
 				// TempUpdate, UpdateUpdater.exe and config.local.xml, which the first loop kept,
 				// survive this pass.
-				if (((system is DirectoryInfo directory && directory.Name != "TempUpdate")
-						 || (system is FileInfo file && file.Name != "UpdateUpdater.exe" && file.Name != "config.local.xml")))
+				if (((entry is DirectoryInfo directory && directory.Name != "TempUpdate")
+						 || (entry is FileInfo file && file.Name != "UpdateUpdater.exe" && file.Name != "config.local.xml")))
 				{
-					Console.WriteLine("Borrando: " + system.FullName);
+					Console.WriteLine("Borrando: " + entry.FullName);
 
-					if (system is DirectoryInfo)
+					if (entry is DirectoryInfo)
 					{
 						// Recursively delete directories
-						DeleteDirectory(system.FullName);
+						DeleteDirectory(entry.FullName);
 					}
 					else
 					{
-						system.Delete();
+						entry.Delete();
 					}
 				}
 			}

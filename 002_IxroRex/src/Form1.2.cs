@@ -145,8 +145,8 @@ namespace IxroRex
 
                         //Creamos las rutas que vamos a usar en los métodos de traslado
                         string sourceRoute = Path.Combine(appSettings!["simulatorPath"], "Application");
-                        string sourceRoute2 = Path.Combine(extractPath, "Simescar", "Application");
-                        string destinRoute2 = Path.Combine(sourceRoute2, "Simescar_Data", "StreamingAssets", "TrainingManager");
+                        string destinRoute = Path.Combine(extractPath, "Simescar", "Application");
+                        string destinRoute2 = Path.Combine(destinRoute, "Simescar_Data", "StreamingAssets", "TrainingManager");
                         string originRoute = Path.Combine(sourceRoute, "Simescar_Data", "StreamingAssets", "TrainingManager"); // Ruta de la carpeta que quieres copiar
 
                         string sourcePath = appSettings!["simulatorPath"];
@@ -166,7 +166,7 @@ namespace IxroRex
                             versionProgreso.Invoke(new Action(() => versionProgreso.Value = 0));
 
                             //Borramos los Final Batch del directorio de la nueva versión
-                            string[] finalBatchFilesDelete = Directory.GetFiles(sourceRoute2, "FinalBatch*.bat");
+                            string[] finalBatchFilesDelete = Directory.GetFiles(destinRoute, "FinalBatch*.bat");
                             foreach (string finalBatchFile in finalBatchFilesDelete)
                             {
                                 File.Delete(finalBatchFile);
@@ -180,7 +180,7 @@ namespace IxroRex
                             foreach (string finalBatchFile in finalBatchFiles)
                             {
                                 string fileName = Path.GetFileName(finalBatchFile);
-                                string destinationFile = Path.Combine(sourceRoute2, fileName);
+                                string destinationFile = Path.Combine(destinRoute, fileName);
                                 File.Copy(finalBatchFile, destinationFile, true);
                             }
                          
@@ -203,7 +203,7 @@ namespace IxroRex
                                 foreach (string archivo3DOFCOnfigOrigen in archivos3DOFCOnfig)
                                 {
                                     string fileName = Path.GetFileName(archivo3DOFCOnfigOrigen);
-                                    string destinationFile = Path.Combine(sourceRoute2, fileName);
+                                    string destinationFile = Path.Combine(destinRoute, fileName);
                                     File.Copy(archivo3DOFCOnfigOrigen, destinationFile, true);
                                 }
 
@@ -229,7 +229,7 @@ namespace IxroRex
                                     foreach (string archivoBabelConfigOrigen in archivoBabelConfig)
                                     {
                                         string fileName = Path.GetFileName(archivoBabelConfigOrigen);
-                                        string destinationFile = Path.Combine(sourceRoute2, fileName);
+                                        string destinationFile = Path.Combine(destinRoute, fileName);
                                         File.Copy(archivoBabelConfigOrigen, destinationFile, true);
                                     }
 
@@ -265,7 +265,7 @@ namespace IxroRex
                                             if (File.Exists(configFile))
                                             {
                                                 string fileName = Path.GetFileName(configFile);
-                                                string destinationFile = Path.Combine(sourceRoute2, fileName);
+                                                string destinationFile = Path.Combine(destinRoute, fileName);
                                                 File.Copy(configFile, destinationFile, true);
                                             }
                                         }
@@ -375,13 +375,13 @@ namespace IxroRex
                                                     try
                                                     {
                                                         // Ruta al directorio de la versión antigua (_OldVersion)
-                                                        string launcherFolderOldVersion = appSettings!["simulatorPath"] + "_OldVersion";
+                                                        string simulatorFolderOldVersion = appSettings!["simulatorPath"] + "_OldVersion";
 
                                                         // Verificar si la carpeta existe
-                                                        if (Directory.Exists(launcherFolderOldVersion))
+                                                        if (Directory.Exists(simulatorFolderOldVersion))
                                                         {
                                                             // Eliminar la carpeta y su contenido
-                                                            Directory.Delete(launcherFolderOldVersion, true);
+                                                            Directory.Delete(simulatorFolderOldVersion, true);
                                                             versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("La carpeta y su contenido se han eliminado correctamente")));
                                                         }
                                                         else
@@ -404,13 +404,13 @@ namespace IxroRex
                                                         try
                                                         {
                                                             // Ruta al directorio Simescar_NewVersion
-                                                            string launcherFolder = appSettings!["launcherPath"] + "\\Simescar_NewVersion";
+                                                            string simulatorFolderNewVersion = appSettings!["launcherPath"] + "\\Simescar_NewVersion";
 
                                                             // Verificar si la carpeta existe
-                                                            if (Directory.Exists(launcherFolder))
+                                                            if (Directory.Exists(simulatorFolderNewVersion))
                                                             {
                                                                 // Eliminar la carpeta y su contenido
-                                                                Directory.Delete(launcherFolder, true);
+                                                                Directory.Delete(simulatorFolderNewVersion, true);
                                                                 versionDLPorcentaje.Invoke(new Action(() => Console.WriteLine("La carpeta y su contenido se han eliminado correctamente")));
                                                             }
                                                             else

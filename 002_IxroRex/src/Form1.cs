@@ -195,8 +195,8 @@ namespace IxroRex
 
 
                                                     // Calcula la diferencia en segundos.
-                                                    double differenceInHours = (dateTime2 - dateTime1).TotalSeconds;
-                                                    if (differenceInHours == -3600 || differenceInHours == -7200 || differenceInHours == 0)
+                                                    double differenceInSeconds = (dateTime2 - dateTime1).TotalSeconds;
+                                                    if (differenceInSeconds == -3600 || differenceInSeconds == -7200 || differenceInSeconds == 0)
                                                     {
                                                         ejercicioUpdate = false;
                                                     }

@@ -178,7 +178,7 @@ namespace IxroRex
             }
         }
 
-        private void Form1_Shown(object sender, EventArgs e) {
+        private void Form1_Load(object sender, EventArgs e) {
             Screen[] screens = Screen.AllScreens;
             Screen[] sortedScreens = screens.OrderBy(screen => screen.WorkingArea.Left).ToArray();
 
@@ -1166,10 +1166,10 @@ namespace IxroRex
                 string nombreArchivo = "newVersionReady.launcher";
                 string carpetaDescompresion = "TempUpdate";
                 string archivoZip = System.IO.File.ReadAllText(nombreArchivo);
-                string contenidoTexto = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(nombreArchivo), archivoZip);
+                string rutaArchivoZip = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(nombreArchivo), archivoZip);
 
-                System.IO.Compression.ZipFile.ExtractToDirectory(contenidoTexto, carpetaDescompresion);
-                System.IO.File.Delete(contenidoTexto);
+                System.IO.Compression.ZipFile.ExtractToDirectory(rutaArchivoZip, carpetaDescompresion);
+                System.IO.File.Delete(rutaArchivoZip);
 
                 Console.WriteLine("La descompresión se ha completado correctamente y el archivo ZIP ha sido eliminado.");
 
@@ -2298,7 +2298,7 @@ namespace IxroRex
             this.FormBorderStyle = FormBorderStyle.None;
             this.Name = "Form1";
             this.Text = "IxroRex";
-            this.Load += new EventHandler(this.Form1_Shown);
+            this.Load += new EventHandler(this.Form1_Load);
             this.MouseDown += new MouseEventHandler(this.Form1_MouseDown);
             ((System.ComponentModel.ISupportInitialize)(this.closeImg)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.logoFenbeto)).EndInit();
