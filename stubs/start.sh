@@ -6,14 +6,14 @@ repo="$(cd "$(dirname "$0")/.." && pwd)"
 root=/tmp/ixrorex
 dotnet build -c Release "$repo/IxroRex.slnx" >/dev/null
 rm -rf "$root" && mkdir -p "$root/install"
-cp -r "$repo"/002_IxroRex/src/bin/Release/net48/* "$repo"/001_UpdateUpdater/src/bin/Release/net48/UpdateUpdater.exe "$root/install/"
+cp -r "$repo"/src/IxroRex/bin/Release/net48/* "$repo"/src/UpdateUpdater/bin/Release/net48/UpdateUpdater.exe "$root/install/"
 cp "$repo/stubs/config.local.xml" "$root/install/"
 python3 "$repo/stubs/simulator.py" "$root/Simescar" ${SIMULATOR_ARGS:-}
 export MONO_IOMAP=all
 cd "$root/install"
 if [ "${1:-}" = "updater" ]; then
   # What IxroRex leaves before starting it: the update unzipped into TempUpdate and its marker.
-  mkdir TempUpdate && cp -r "$repo"/002_IxroRex/src/bin/Release/net48/* "$repo"/001_UpdateUpdater/src/bin/Release/net48/UpdateUpdater.exe TempUpdate/
+  mkdir TempUpdate && cp -r "$repo"/src/IxroRex/bin/Release/net48/* "$repo"/src/UpdateUpdater/bin/Release/net48/UpdateUpdater.exe TempUpdate/
   echo IxroRex_v3.0.zip > newVersionReady.launcher
   exec mono UpdateUpdater.exe
 fi
